@@ -1,0 +1,143 @@
+namespace MIVEVEX.Xbox.Common.Helpers
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Media;
+
+    public static partial class VisualTreeQueryHelper
+    {
+        #region Children
+
+        /// <summary>
+        /// Finds the first child of type T that's contained within this object
+        /// </summary>
+        /// <typeparam name="T">the type the child must be</typeparam>
+        /// <param name="control">the control to fetch the child from</param>
+        /// <returns>the child control</returns>
+        public static T FindFirstChild<T>(this DependencyObject control) where T : DependencyObject
+        {
+            int childNumber = VisualTreeHelper.GetChildrenCount(control);
+            for (int i = 0; i < childNumber; i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(control, i);
+                if (child is T typedChild)
+                {
+                    return typedChild;
+                }
+            }
+
+            for (int i = 0; i < childNumber; i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(control, i);
+                T childResult = FindFirstChild<T>(child);
+                if (childResult != null)
+                {
+                    return childResult;
+                }
+            }
+
+            return default(T);
+        }
+
+        /// <summary>
+        /// Returns null when the name is missing or the element is not a Control.
+        /// </summary>
+        public static Control FindName(this FrameworkElement elementToFindFrom, string controlName)
+        {
+            Control resultControl = elementToFindFrom.FindName(controlName) as Control;
+
+            if (resultControl == null)
+            {
+                return null;
+            }
+
+            return resultControl;
+        }
+
+        /// <summary>
+        /// Walks up the visual tree, looking in each ancestor's name scope until the name is found
+        /// or the root is reached.
+        /// </summary>
+        public static FrameworkElement FindNameFromParent(this UIElement elementToFindNameInItsParent, string nameOfControl)
+        {
+            if (string.IsNullOrEmpty(nameOfControl))
+            {
+                return null;
+            }
+
+            Control targetControl = elementToFindNameInItsParent as Control;
+
+            if (targetControl != null && targetControl.FindName(nameOfControl) != null)
+            {
+                return (FrameworkElement)targetControl.FindName(nameOfControl);
+            }
+
+            if (VisualTreeHelper.GetParent(elementToFindNameInItsParent) == null)
+            {
+                return null;
+            }
+
+            // A parent that is not a FrameworkElement becomes null here, and the next call throws.
+            FrameworkElement parentElement = VisualTreeHelper.GetParent(elementToFindNameInItsParent) as FrameworkElement;
+
+            if (parentElement.FindName(nameOfControl) != null)
+            {
+                return parentElement.FindName(nameOfControl) as FrameworkElement;
+            }
+
+            return parentElement.FindNameFromParent(nameOfControl);
+        }
+
+        #endregion
+
+        #region Parents
+
+        /// <summary>
+        /// The starting object itself counts as a match. Returns null at the root.
+        /// </summary>
+        public static T FindParentOfType<T>(DependencyObject objectInParentTreeToSearchFor) where T : DependencyObject
+        {
+            if (objectInParentTreeToSearchFor is T parentObject)
+            {
+                return parentObject;
+            }
+
+            DependencyObject parentWithoutType = VisualTreeHelper.GetParent(objectInParentTreeToSearchFor);
+            if (parentWithoutType == null)
+            {
+                return default(T);
+            }
+
+            return FindParentOfType<T>(parentWithoutType);
+        }
+
+        #endregion
+
+        public static IEnumerable<T> FindChildrenOfType<T>(DependencyObject objectInParentTreeToStartFrom) where T : DependencyObject
+        {
+            var children = new List<T>();
+            FindChildrenOfTypeImpl(objectInParentTreeToStartFrom, children);
+            return children;
+        }
+
+        /// <summary>
+        /// The callback sees the element first, including the starting one, and returns false to
+        /// stop climbing.
+        /// </summary>
+        public static void ClimbVisualTree(this DependencyObject element, Func<DependencyObject, bool> shouldContinue)
+        {
+            while (element != null)
+            {
+                var shouldKeepClimbing = shouldContinue(element);
+                if (!shouldKeepClimbing)
+                {
+                    break;
+                }
+
+                element = VisualTreeHelper.GetParent(element);
+            }
+        }
+    }
+}

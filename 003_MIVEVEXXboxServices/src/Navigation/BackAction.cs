@@ -1,0 +1,12 @@
+namespace MIVEVEX.Xbox.Services.Navigation
+{
+    /// <summary>
+    /// What the back button does on a page.
+    /// </summary>
+    public enum BackAction
+    {
+        ExitApp,
+        NavigateBack,
+        NavigateHome
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using Microsoft.Xbox.Security.XAuth;
+using MIVEVEX.Xbox.Common;
+
+namespace MIVEVEX.Xbox.Services.XboxAuthorization
+{
+    public class XboxAuthTokenRequestMaker : IXboxAuthTokenRequestMaker
+    {
+        /// <summary>
+        /// Signals failure by calling the callback with null only when starting the request throws;
+        /// the Completed handler always builds a token from the result.
+        /// </summary>
+        public void GetTokenAsync(int playerIndex, Uri urn, Action<XboxAuthorizationToken> callback)
+        {
+            XAuthService.Start(Settings.BypassNSALCheck);
+            var request = new XAuthTokenRequest();
+            // The handler is attached before the request starts so a quick completion is not
+            // missed.
+            request.Completed += (obj, args) => callback(new XboxAuthorizationToken { Xuid = (long)args.Token.UserId, SamlToken = args.Token.GetBytes() });
+            try
+            {
+                request.GetTokenAsync(playerIndex, urn);
+            }
+            catch (Exception)
+            {
+                callback(null);
+            }
+        }
+    }
+}

@@ -1,0 +1,105 @@
+namespace MIVEVEX.Xbox.UI.Programs
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using MIVEVEX.Xbox.Common;
+    using MIVEVEX.Xbox.Common.InversionOfControl;
+    using MIVEVEX.Xbox.Models;
+    using MIVEVEX.Xbox.Services;
+    using MIVEVEX.Xbox.Services.MyPlaylist;
+    using MIVEVEX.Xbox.Services.ParentalControl;
+    using MIVEVEX.Xbox.UI.SharedItemViews;
+    using MIVEVEX.Xbox.UI.SharedItemViews.Program;
+    using Ninject;
+
+    using MIVEVEX.Xbox.Common.Analytics;
+
+    public class ProgramsViewModel : CoreViewModel
+    {
+        [Inject]
+        public IVideosDataProvider VideosDataProvider { get; set; }
+
+        [Inject]
+        public IParentalControlService ParentalControlService { get; set; }
+
+		private IEnumerable<MediaContentModel> videos;
+        public IEnumerable<MediaContentModel> Videos
+        {
+            get 
+            { 
+                return this.videos; 
+            }
+            set
+            {
+                this.videos = value;
+                this.RaisePropertyChanged("Videos");
+            }
+        }
+        
+        private IEnumerable<CoreViewModel> programItemViewModels;
+        public IEnumerable<CoreViewModel> ProgramItemViewModels
+        {
+            get 
+            { 
+                return this.programItemViewModels; 
+            }
+            set
+            {
+                this.programItemViewModels = value;
+                this.RaisePropertyChanged("ProgramItemViewModels");
+            }
+        }
+
+
+
+        private string overflowTitleKey;
+        public string OverflowTitleKey
+        {
+            get
+            {
+                return this.overflowTitleKey;
+            }
+
+            set
+            {
+                switch (value)
+                {
+                    case "trailer":
+                        this.overflowTitleKey = "OverflowTitlePreviews";
+                        break;
+
+                    case "guide":
+                        this.overflowTitleKey = "OverflowTitleGuides";
+                        break;
+
+                    case "review":
+                        this.overflowTitleKey = "OverflowTitleReviews";
+                        break;
+                }
+
+                this.RaisePropertyChanged("OverflowTitleKey");
+            }
+        }
+        public override void OnDataSet()
+        {
+            if(this.Videos != null)
+                return;
+
+            base.OnDataSet();
+            this.OverflowTitleKey = this.Data.ToString();
+            if(this.ProgramItemViewModels == null)
+                this.VideosDataProvider.GetVideos(this.Data.ToString(), GetVideosCompleted);
+        }
+
+        protected void GetVideosCompleted(List<MediaContentModel> result)
+        {
+            this.BeginInvoke(() =>
+            {
+                this.Videos = ParentalControlService.FilterRestricted(result);
+                this.ProgramItemViewModels = this.Videos.Select(SharedItemViewModelHelper.GetContentItemViewModel).ToList();
+                this.CurrentVisualStateName = "ItemsAvailableState";
+            });
+          
+        }
+    }
+}
