@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using MIVEVEX.Data.Models;
+using MIVEVEX.Xbox.Common;
 using MIVEVEX.Xbox.Common.Network;
 using MIVEVEX.Xbox.Models;
 using MIVEVEX.Xbox.Services;
@@ -28,10 +29,11 @@ namespace MIVEVEX.Xbox.Data
 
         public void GetReview(string legacyId, Action<GameModel> callback)
         {
-            NetworkWebRequestMaker.GetAndDeserializeTo<GameWrapper>(
-                new Uri(string.Format("https://api.gamesite.example/legacy/v1/games/{0}.json?projection=full", legacyId)),
-                (resultString, result) =>
+            NetworkWebRequestMaker.GetAndDeserializeTo<GamesRootModel>(
+                new Uri(string.Format("{0}games/{1}.json?projection=full", Settings.GameApiBaseUrl, legacyId)),
+                (resultString, root) =>
                     {
+                        var result = root != null ? root.GameWrapper : null;
                         var resultModel = new GameModel();
                         // A null result means the callback is never invoked, so a caller must not
                         // rely on always hearing back.

@@ -115,7 +115,7 @@ namespace MIVEVEX.Xbox.UI
 		    get
 		    {
 				var viewModel = this.ViewModel;
-				return viewModel != null ? viewModel.LegendType : NavigationItemType.None;
+				return viewModel != null ? viewModel.LegendType : NavigationItemType.Default;
 		    }
 	    }
 
@@ -124,7 +124,7 @@ namespace MIVEVEX.Xbox.UI
 			get
 			{
 				var viewModel = this.ViewModel;
-				return viewModel != null ? viewModel.BackActionValue : BackAction.Back;
+				return viewModel != null ? viewModel.BackActionValue : BackAction.NavigateBack;
 			}	
 		}
     }

@@ -84,12 +84,12 @@ namespace MIVEVEX.Xbox.UI
         /// </summary>
         public virtual BackAction BackActionValue
         {
-            get { return BackAction.Back; }
+            get { return BackAction.NavigateBack; }
         }
 
         public virtual NavigationItemType LegendType
         {
-            get { return NavigationItemType.None; }
+            get { return NavigationItemType.Default; }
         }
 
 

@@ -12,8 +12,9 @@ namespace MIVEVEX.Xbox.Common.Network
 
         /// <summary>
         /// Overloads without a failure callback or flag leave error handling to the implementation.
+        /// getBaseUri true resolves a relative url against Settings.VideoApiBaseUrl; false uses it as given.
         /// </summary>
-        void PostAndDeserializeTo<T>(Uri url, string data, Action<string, T> actionToInvokeWhenResultIsAvailable) where T : class;
+        void PostAndDeserializeTo<T>(Uri url, string data, Action<string, T> onResponseCallbackWithRootResult, bool getBaseUri = false) where T : class;
 
         /// <summary>
         /// The flag chooses whether a web exception also sends the user to the error page, in
@@ -31,7 +32,7 @@ namespace MIVEVEX.Xbox.Common.Network
 
         #region Get Serialize/Deserialize Methods
 
-        void GetAndDeserializeTo<T>(Uri url, Action<string, T> actionToInvokeWhenResultIsAvailable) where T : class;
+        void GetAndDeserializeTo<T>(Uri url, Action<string, T> onResponseCallbackWithRootResult, bool getBaseUri = false) where T : class;
 
         void GetAndDeserializeTo<T>(Uri url, Action<string, T> actionToInvokeWhenResultIsAvailable, Action<Exception> actionToInvokeWhenFetchFails, bool navigateToErrorPageOnWebException) where T : class;
 

@@ -167,7 +167,7 @@ namespace MIVEVEX.Xbox.Services.DeepLinking
             {
                 Title = Localization.GetByLocalizationKey("ErrorDeepLinkedProgramNotFoundTitle"),
                 Message = Localization.GetByLocalizationKey("ErrorDeepLinkedProgramNotFoundMessage"),
-                ErrorOptionsProvided = ErrorOptions.Ok
+                ErrorOptionsProvided = ErrorOptions.ExitApplication
             }));
         }
 

@@ -130,7 +130,7 @@ namespace MIVEVEX.Xbox.Services.Legend
                 case NavigationItemType.Endpoint:
                     // On pages whose back action exits the app, B is labelled as exit, though it
                     // still sends the same back message.
-                    if (refAppNavigationItem.BackActionValue == BackActionValue.ExitApp)
+                    if (refAppNavigationItem.BackActionValue == BackAction.ExitApp)
                     {
                         Legend.SetBButtonText(RootVisual, Localization.GetByLocalizationKey("LegendExit"));
                     }
@@ -144,7 +144,7 @@ namespace MIVEVEX.Xbox.Services.Legend
                     gamePadActionY = null;
                     break;
                 case NavigationItemType.ModalDialog:
-                    if (refAppNavigationItem.BackActionValue == BackActionValue.ExitApp)
+                    if (refAppNavigationItem.BackActionValue == BackAction.ExitApp)
                     {
                         Legend.SetBButtonText(RootVisual, Localization.GetByLocalizationKey("LegendExit"));
                     }

@@ -7,6 +7,10 @@ namespace MIVEVEX.Xbox.Services.Navigation
     {
         ExitApp,
         NavigateBack,
-        NavigateHome
+        NavigateHome,
+        /// <summary>
+        /// Back does nothing on the page.
+        /// </summary>
+        None
     }
 }

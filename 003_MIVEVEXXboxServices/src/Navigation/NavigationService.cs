@@ -146,12 +146,17 @@ namespace MIVEVEX.Xbox.Services.Navigation
         /// </summary>
         void GoBack()
         {
-            // A page can override going back: it can ask to confirm exit, or jump to the home page
-            // instead of returning through history.
+            // A page can override going back: it can do nothing, ask to confirm exit, or jump to the
+            // home page instead of returning through history.
             var refappNavigationItem = ( ( ContentControl )RootVisual ).Content as IRefAppNavigationItem;
             if (refappNavigationItem != null)
             {
-                if (refappNavigationItem.BackActionValue == BackAction.ConfirmExit)
+                if (refappNavigationItem.BackActionValue == BackAction.None)
+                {
+                    return;
+                }
+
+                if (refappNavigationItem.BackActionValue == BackAction.ExitApp)
                 {
                     ConfirmApplicationShutdown();
                     return;

@@ -19,7 +19,7 @@ namespace MIVEVEX.Xbox.Services.ParentalControl
         }
 
         /// <summary>
-        /// Returns None when access is granted. When it is not, the result is UnatendedShown if the
+        /// Returns None when access is granted. When it is not, the result is Obfuscated if the
         /// signed-in gamers allow unsafe programming, and Filtered otherwise.
         /// </summary>
         public ContentRatingFilterType CheckContentAccessibility(ProgramModel programModel)
@@ -28,7 +28,7 @@ namespace MIVEVEX.Xbox.Services.ParentalControl
             var isGranted = ContentRatingProvider.CanAccess(CreateContentRatingForMediaContentModel(programModel));
             if (!isGranted)
             {
-                contentRatingFilterType = SignedInGamersProvider.AllowUnsafeProgramming() ? ContentRatingFilterType.UnatendedShown : ContentRatingFilterType.Filtered;
+                contentRatingFilterType = SignedInGamersProvider.AllowUnsafeProgramming() ? ContentRatingFilterType.Obfuscated : ContentRatingFilterType.Filtered;
             }
             return contentRatingFilterType;
         }

@@ -50,7 +50,7 @@ namespace MIVEVEX.Xbox.Services.ParentalControl
                                                                  {
                                                                      Message = Localization.GetByLocalizationKey("ErrorPromptHeaderLabelNonUsLocalMessage"),
                                                                      Title = Localization.GetByLocalizationKey("ErrorPromptHeaderLabelNonUsLocalTitle"),
-                                                                     ErrorOptionsProvided = ErrorOptions.OkOnly
+                                                                     ErrorOptionsProvided = ErrorOptions.ExitApplication
                                                                  }));
             }
         }

@@ -180,9 +180,8 @@ namespace MIVEVEX.Xbox.Services.VuiApp
                             this.activeCommands.Add(VuiCommands.GoBack);
                             break;
                         case NavigationItemType.ModalDialog:
-                            // A modal dialog that clears the footer stack gets no back command at
-                            // all.
-                            if (message.RefAppNavigationItem.BackActionValue != BackActionValue.ClearFooterStack)
+                            // A modal dialog whose back does nothing gets no back command at all.
+                            if (message.RefAppNavigationItem.BackActionValue != BackAction.None)
                             {
                                 this.activeCommands.Add(VuiCommands.GoBack);
                             }

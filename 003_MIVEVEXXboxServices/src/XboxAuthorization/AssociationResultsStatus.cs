@@ -5,6 +5,6 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
         /// <summary>
         /// Outcome of linking an account, including failure to get the app token.
         /// </summary>
-        Success, InvalidUserName, InvalidUserNamePassword, UnableToRetrieveApplicationToken
+        Success, InvalidUserName, InvalidUserNamePassword, UnableToRetrieveApplicationToken, SocialConnectionAlreadyAssociated
     }
 }

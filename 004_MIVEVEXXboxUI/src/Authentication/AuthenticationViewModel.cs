@@ -23,7 +23,7 @@ namespace MIVEVEX.Xbox.UI.Authentication
     public override BackAction BackActionValue
     {
       // The back button does nothing on this screen.
-      get { return BackAction.NoAction; }
+      get { return BackAction.None; }
     }
 
     public override void OnDataSet()
@@ -78,7 +78,7 @@ namespace MIVEVEX.Xbox.UI.Authentication
 
     public override NavigationItemType LegendType
     {
-      get { return NavigationItemType.ExitApp; }
+      get { return NavigationItemType.Endpoint; }
     }
 
     #endregion

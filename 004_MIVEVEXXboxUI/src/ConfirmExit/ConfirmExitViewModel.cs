@@ -33,7 +33,7 @@ namespace MIVEVEX.Xbox.UI.ConfirmExit
         {
             get
             {
-                return NavigationItemType.MessageBox;
+                return NavigationItemType.ModalDialog;
             }
         }
     }

@@ -135,7 +135,7 @@ namespace MIVEVEX.Xbox.UI.DeepLinkPlaylist
 			get
 			{
 				// A session started from a link exits on Back; otherwise Back returns home.
-				return LaunchService.IsApplicationLaunchedDeepLinked ? BackAction.Exit : BackAction.GoToHome;
+				return LaunchService.IsApplicationLaunchedDeepLinked ? BackAction.ExitApp : BackAction.NavigateHome;
 			}
 		}
 	}

@@ -39,19 +39,19 @@ namespace MIVEVEX.Xbox.UI.ErrorPrompt
         }
 
         /// <summary>
-        /// An unrecognised option falls back to the back-or-exit layout, the same as ExitOrGoBack.
+        /// An unrecognised option falls back to the back-or-exit layout, the same as RetryOrExitApplication.
         /// </summary>
         private void SetButtonState(ErrorOptions availableOptions)
         {
             switch (availableOptions)
             {
-                case ErrorOptions.ExitOnly:
+                case ErrorOptions.ExitApplication:
                     CurrentVisualStateName = ErrorPromptViewModel.ExitButtonOnlyStateName;
                     break;
-                case ErrorOptions.ExitOrGoHome:
+                case ErrorOptions.ApplicationHomeOrExitApplication:
                     CurrentVisualStateName = ErrorPromptViewModel.ExitOrGoHomeStateName;
                     break;
-                case ErrorOptions.ExitOrGoBack:
+                case ErrorOptions.RetryOrExitApplication:
                 default:
                     CurrentVisualStateName = ErrorPromptViewModel.ExitOrGoBackStateName;
                     break;
@@ -100,7 +100,7 @@ namespace MIVEVEX.Xbox.UI.ErrorPrompt
         {
             get
             {
-                return NavigationItemType.BPressGoBack;
+                return NavigationItemType.Endpoint;
             }
         }
 

@@ -41,7 +41,7 @@ namespace MIVEVEX.Xbox.UI.Home
         {
             get
             {
-                return BackAction.Confirm;
+                return BackAction.ExitApp;
             }
         }
 

@@ -44,7 +44,7 @@ namespace MIVEVEX.Xbox.UI.Live
         {
             // Back returns to the previous view only when the app was deep-linked into this page;
             // otherwise Back does nothing here.
-            get { return LaunchService.IsApplicationLaunchedDeepLinked ? BackAction.NavigateBackToView : BackAction.DoNothing; }
+            get { return LaunchService.IsApplicationLaunchedDeepLinked ? BackAction.NavigateBack : BackAction.None; }
         }
     }
 }

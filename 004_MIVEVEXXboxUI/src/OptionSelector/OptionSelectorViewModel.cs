@@ -157,7 +157,7 @@ namespace MIVEVEX.Xbox.UI.OptionSelector
         {
             get
             {
-                return NavigationItemType.OptionSelection;
+                return NavigationItemType.ModalDialog;
             }
         }
 

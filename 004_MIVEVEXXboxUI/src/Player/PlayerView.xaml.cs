@@ -50,7 +50,7 @@ namespace MIVEVEX.Xbox.UI.Player
             Player.PlayStateChanged += Player_PlayStateChanged;
             Player.Back += Player_Back;
             Player.TimelineChanged += Player_TimelineChanged;
-            if (Settings.AdType != AdType.None)
+            if (Settings.AdType != AdType.Off)
             {
                 Player.GlobalConfigMetadata.Add("Microsoft.Advertising.ApplicationID", "YOUR_AD_APPLICATION_ID");
                 Player.GlobalConfigMetadata.Add("Microsoft.Advertising.IsSmoothEnabled", Settings.AdType == AdType.Smooth ? "True" : "False");
@@ -98,7 +98,7 @@ namespace MIVEVEX.Xbox.UI.Player
             {
                 Title = Localization.GetByLocalizationKey("ErrorPromptServerErrorTitle"),
                 Message = Localization.GetByLocalizationKey("ErrorPromptServerErrorMessage"),
-                ErrorOptionsProvided = ErrorOptions.None
+                ErrorOptionsProvided = ErrorOptions.RetryOrExitApplication
             }));
         }
 

@@ -76,7 +76,7 @@ namespace MIVEVEX.Xbox.UI.Player
         {
             get
             {
-                if (Common.Settings.AdType == AdType.None) return null;
+                if (Common.Settings.AdType == AdType.Off) return null;
 
                 var data = new MetadataCollection();
                 data.Add(new MetadataItem { Key = "Microsoft.Advertising.MediaId", Value = AdSettings.MediaId });
@@ -243,7 +243,7 @@ namespace MIVEVEX.Xbox.UI.Player
 
         public override NavigationItemType LegendType
         {
-            get { return NavigationItemType.View; }
+            get { return NavigationItemType.Default; }
         }
     }
 }

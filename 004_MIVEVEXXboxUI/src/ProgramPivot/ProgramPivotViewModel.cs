@@ -109,7 +109,7 @@ namespace MIVEVEX.Xbox.UI.ProgramPivot
       // A restricted program sends a back message but the page still fills itself in below; a null
       // program is passed to the check before the null test.
       if (ParentalControlService.CheckContentAccessibility(program) ==
-          ContentRatingFilterType.Restricted)
+          ContentRatingFilterType.Filtered)
       {
         MessengerInstance.Send(new NavigateBackMessage());
       }
@@ -146,10 +146,10 @@ namespace MIVEVEX.Xbox.UI.ProgramPivot
 
         if (LaunchService.IsApplicationLaunchedDeepLinked)
         {
-          return BackAction.HomePage;
+          return BackAction.NavigateHome;
         }
 
-        return BackAction.BackToPrevious;
+        return BackAction.NavigateBack;
       }
     }
 

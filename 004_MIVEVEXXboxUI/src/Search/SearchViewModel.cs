@@ -268,7 +268,7 @@ namespace MIVEVEX.Xbox.UI.Search
 
     public override NavigationItemType LegendType
     {
-      get { return NavigationItemType.Back; }
+      get { return NavigationItemType.Search; }
     }
 
     public ICommand GoBackCommand

@@ -148,7 +148,7 @@ namespace MIVEVEX.Xbox.UI.SeriesOverview
             EpisodeDataProvider.GetMostRecentEpisode(Series, GetMostRecentEpisodeCompleted,
                 (EpisodeModel model) =>
                 {
-                    return (ParentalControlService.CheckContentAccessibility(model) != ContentRatingFilterType.BlockedBeforeFilter);
+                    return (ParentalControlService.CheckContentAccessibility(model) != ContentRatingFilterType.Filtered);
                 });
         }
 

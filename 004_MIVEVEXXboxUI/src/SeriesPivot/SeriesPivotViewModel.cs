@@ -43,10 +43,10 @@ namespace MIVEVEX.Xbox.UI.SeriesPivot
                 // exits the app.
                 if (this.LaunchService.IsApplicationLaunchedDeepLinked)
                 {
-                    return BackAction.Exit;
+                    return BackAction.ExitApp;
                 }
 
-                return BackAction.Back;
+                return BackAction.NavigateBack;
             }
         }
     }

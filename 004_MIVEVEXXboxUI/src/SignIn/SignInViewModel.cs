@@ -76,7 +76,7 @@ namespace MIVEVEX.Xbox.UI.SignIn
         {
             get
             {
-                return NavigationItemType.SignIn;
+                return NavigationItemType.ModalDialog;
             }
         }
 

@@ -19,12 +19,12 @@ namespace MIVEVEX.Xbox.UI.SignInAssociate
 
         public override NavigationItemType LegendType
         {
-            get { return NavigationItemType.Back; }
+            get { return NavigationItemType.Endpoint; }
         }
 
         public override BackAction BackActionValue
         {
-            get { return BackAction.DisplayConfirmExit; }
+            get { return BackAction.ExitApp; }
         }
     }
 }

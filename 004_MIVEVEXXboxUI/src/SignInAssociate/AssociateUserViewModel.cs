@@ -154,13 +154,13 @@ namespace MIVEVEX.Xbox.UI.SignInAssociate
                             CurrentVisualStateName = "BaseState";
                         }
                         break;
-                    case AssociationResultsStatus.BadUsername:
+                    case AssociationResultsStatus.InvalidUserName:
                         {
                             ValidationMessage = Localization.GetByLocalizationKey("LiveSignInValidationBadUsername");
                             CurrentVisualStateName = InvalidLoginState;
                         }
                         break;
-                    case AssociationResultsStatus.BadPassword:
+                    case AssociationResultsStatus.InvalidUserNamePassword:
                         {
                             ValidationMessage = Localization.GetByLocalizationKey("LiveSignInValidationBadCombo");
                             CurrentVisualStateName = InvalidLoginState;
@@ -187,7 +187,7 @@ namespace MIVEVEX.Xbox.UI.SignInAssociate
 
         public override NavigationItemType LegendType
         {
-            get { return NavigationItemType.Back; }
+            get { return NavigationItemType.Endpoint; }
         }
 
         /// <summary>

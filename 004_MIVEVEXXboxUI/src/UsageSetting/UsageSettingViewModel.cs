@@ -65,7 +65,7 @@ namespace MIVEVEX.Xbox.UI.UsageSetting
         {
             get
             {
-                return NavigationItemType.SignIn;
+                return NavigationItemType.ModalDialog;
             }
         }
 

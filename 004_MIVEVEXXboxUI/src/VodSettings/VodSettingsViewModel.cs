@@ -5,7 +5,7 @@ using GalaSoft.MvvmLight.Command;
 using MIVEVEX.Xbox.Common.Helpers;
 using MIVEVEX.Xbox.Services;
 using MIVEVEX.Xbox.Services.Messages;
-using Microsoft.Xbox.Input.Kinect;
+using static Microsoft.Xbox.Input.Kinect;
 using Ninject;
 
 namespace MIVEVEX.Xbox.UI.VodSettings

@@ -1,0 +1,9 @@
+namespace MIVEVEX.Xbox.Models
+{
+    /// <summary>
+    /// A program streamed live.
+    /// </summary>
+    public class LiveProgramModel : ProgramModel
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace MIVEVEX.Xbox.Controls.Rotator
+{
+    /// <summary>
+    /// Showcase that presents its items in turn.
+    /// </summary>
+    public class Rotator : ItemsControl
+    {
+    }
+}
