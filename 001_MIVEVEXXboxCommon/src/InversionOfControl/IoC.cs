@@ -1,5 +1,7 @@
 namespace MIVEVEX.Xbox.Common.InversionOfControl
 {
+    using System.Collections.Generic;
+
     using Ninject;
     using Ninject.Modules;
 
@@ -22,6 +24,11 @@ namespace MIVEVEX.Xbox.Common.InversionOfControl
         public static T Get<T>()
         {
             return kernel.Get<T>();
+        }
+
+        public static IEnumerable<T> GetAll<T>()
+        {
+            return kernel.GetAll<T>();
         }
 
         /// <summary>

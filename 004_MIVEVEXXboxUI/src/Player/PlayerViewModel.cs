@@ -13,6 +13,7 @@ using MIVEVEX.Xbox.Services.Presence;
 using MIVEVEX.Xbox.Services.Messages;
 using MIVEVEX.Xbox.Services.SocialNetwork;
 using MIVEVEX.Xbox.Services.ParentalControl;
+using MIVEVEX.Xbox.Services.Navigation;
 using MIVEVEX.Xbox.Services.SignedInGamers;
 using Microsoft.SilverlightMediaFramework.Core.Media;
 using Microsoft.SilverlightMediaFramework.Plugins.Primitives;

@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Input;
 using MIVEVEX.Xbox.Controls.MasterPage;
 using Microsoft.Xbox.Controls;
 

@@ -1,0 +1,184 @@
+// Stand-in for the console's part in starting the app, and no more: it runs the UI thread, signs in
+// the gamer named on its command line, passes the init parameters (the settings that point the app at
+// the replacement server, and optional XboxLaunchData for a deep link), creates the app's App and
+// raises Startup, reads controller buttons (A, B, X, Y) from standard input as GamePadButtonDown on the
+// current page, and prints what the screen would show: each page navigated to and, once settled, the
+// state of its view model and of the views inside it. It ends on end of input, "quit" or app exit.
+//
+//   XboxHost [gamertag] --server http://127.0.0.1:5080 [--launch "VIDEO|id"]
+namespace XboxHost
+{
+	using System;
+	using System.Collections;
+	using System.Collections.Generic;
+	using System.Globalization;
+	using System.Linq;
+	using System.Text;
+	using System.Threading;
+	using System.Windows;
+	using System.Windows.Controls;
+	using System.Windows.Input;
+
+	using Microsoft.Xna.Framework;
+	using Microsoft.Xna.Framework.GamerServices;
+
+	using MIVEVEX.Xbox.Common.Helpers;
+	using MIVEVEX.Xbox.UI;
+
+	internal static class Program
+	{
+		private static App app;
+
+		private static int Main(string[] args)
+		{
+			string gamertag = null, server = "http://127.0.0.1:5080";
+			var initParams = new Dictionary<string, string>();
+			for (int i = 0; i < args.Length; i++)
+			{
+				if (args[i] == "--server") server = args[++i].TrimEnd('/');
+				else if (args[i] == "--launch") initParams["XboxLaunchData"] = args[++i];
+				else gamertag = args[i];
+			}
+			initParams["VideoApiBaseUrl"] = server + "/v1/";
+			initParams["GameApiBaseUrl"] = server + "/legacy/v1/";
+			initParams["LiveStreamUrl"] = server + "/live/on-now.m3u8";
+			initParams["FullAvatarUrlTemplate"] = server + "/avatars/{0}/avatar-body.png";
+			initParams["BackgroundHomeUri"] = server + "/img/bg-home.jpg";
+			initParams["BackgroundLiveUri"] = server + "/img/bg-live.jpg";
+
+			// The console's region.
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
+			if (gamertag != null)
+			{
+				SignedInGamer.SignIn(gamertag, PlayerIndex.One, true);
+			}
+			OnUi(() =>
+			{
+				app = new App();
+				app.RaiseStartup(initParams);
+				((Frame)app.RootVisual).Navigated += (s, e) => Console.WriteLine("navigated: " + e.Content.GetType().Name);
+			});
+
+			string last = null;
+			while (true)
+			{
+				last = PrintWhenSettled(last);
+				if (app.IsShutDown)
+				{
+					Console.WriteLine("app exited");
+					return 0;
+				}
+				string line = Console.ReadLine();
+				if (line == null || line.Trim() == "quit")
+				{
+					return 0;
+				}
+				GamePadButton button;
+				if (Enum.TryParse(line.Trim(), true, out button))
+				{
+					Console.WriteLine("> " + button);
+					OnUi(() => ((UIElement)((Frame)app.RootVisual).Content).RaiseGamePadButtonDown(button));
+				}
+			}
+		}
+
+		private static void OnUi(Action action)
+		{
+			var done = new ManualResetEventSlim();
+			Deployment.Current.Dispatcher.BeginInvoke(() => { action(); done.Set(); });
+			done.Wait(TimeSpan.FromSeconds(10));
+		}
+
+		/// <summary>
+		/// Waits until the screen stops changing (replies arrive on their own time), then prints it if it changed.
+		/// </summary>
+		private static string PrintWhenSettled(string last)
+		{
+			string screen = null;
+			for (int stable = 0, i = 0; stable < 4 && i < 50; i++)
+			{
+				Thread.Sleep(100);
+				Deployment.Current.Dispatcher.WaitUntilIdle(TimeSpan.FromSeconds(5));
+				string now = null;
+				OnUi(() => now = Describe());
+				stable = now == screen ? stable + 1 : 0;
+				screen = now;
+			}
+			if (screen != last)
+			{
+				Console.Write(screen);
+			}
+			return screen;
+		}
+
+		private static string Describe()
+		{
+			var page = ((Frame)app.RootVisual).Content as CoreView;
+			if (page == null)
+			{
+				return string.Empty;
+			}
+			var text = new StringBuilder("page " + page.GetType().Name + Describe(page.ViewModel, "  "));
+			foreach (var view in VisualTreeQueryHelper.FindChildrenOfType<CoreView>(page))
+			{
+				text.Append("  view " + view.GetType().Name + Describe(view.ViewModel, "    "));
+			}
+			return text.ToString();
+		}
+
+		private static string Describe(CoreViewModel viewModel, string indent)
+		{
+			if (viewModel == null)
+			{
+				return "\n";
+			}
+			var text = new StringBuilder(" (" + viewModel.GetType().Name + ")\n");
+			foreach (var property in viewModel.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && p.DeclaringType.Namespace.StartsWith("MIVEVEX")).OrderBy(p => p.Name))
+			{
+				object value;
+				try { value = property.GetValue(viewModel); } catch { continue; }
+				string shown = Show(value);
+				if (shown != null)
+				{
+					text.Append(indent + property.Name + " = " + shown + "\n");
+				}
+			}
+			return text.ToString();
+		}
+
+		/// <summary>
+		/// Plain values as they are, lists as their count and first titles, models as their title; services and commands not at all.
+		/// </summary>
+		private static string Show(object value)
+		{
+			if (value == null || value is string || value is bool || value is Enum || value is Uri || value.GetType().IsPrimitive || value is DateTime || value is TimeSpan)
+			{
+				return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+			}
+			var list = value as IEnumerable;
+			if (list != null)
+			{
+				var items = list.Cast<object>().ToList();
+				return items.Count + " items" + (items.Count > 0 ? ": " + string.Join(", ", items.Take(4).Select(Title)) : string.Empty);
+			}
+			return value.GetType().Namespace.StartsWith("MIVEVEX.Xbox.Models") ? Title(value) : null;
+		}
+
+		private static string Title(object item)
+		{
+			foreach (var property in item.GetType().GetProperties())
+			{
+				object value = property.GetIndexParameters().Length == 0 ? property.GetValue(item) : null;
+				if ((property.Name == "Title" || property.Name == "SearchQuery") && value is string)
+				{
+					return (string)value;
+				}
+				if (value != null && value.GetType().IsClass && value.GetType().Namespace == "MIVEVEX.Xbox.Models")
+				{
+					return Title(value);
+				}
+			}
+			return item.GetType().Name;
+		}
+	}
+}
