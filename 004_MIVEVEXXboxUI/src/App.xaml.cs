@@ -45,15 +45,17 @@ namespace MIVEVEX.Xbox.UI
                 service.StartService();
             }
 
-            this.RootVisual = new XboxApplicationFrame();
+            var frame = new XboxApplicationFrame();
+            this.RootVisual = frame;
             // The services hook the frame's own Loaded when this arrives, so it is sent before the frame loads.
             Messenger.Default.Send(new XboxApplicationFrameLoadedMessage());
-            Messenger.Default.Send(new NavigateToMessage(Pages.AuthenticationPage));
             Messenger.Default.Send(new ApplicationStartupMessage
             {
                 InitializationParameters = e.InitParams,
                 EngagedUserIndex = Kinect.EngagedUserInformation != null ? Kinect.EngagedUserInformation.PlayerIndex : InvalidPlayerIndex
             });
+            // The first page is shown at once; the pages the services choose follow it.
+            frame.Navigate(Pages.AuthenticationPage);
         }
 
         private void Application_Exit(object sender, System.EventArgs e)

@@ -22,7 +22,8 @@ namespace Microsoft.Xna.Framework.Storage
 			Task<StorageContainer> task = Task.Factory.StartNew(s => new StorageContainer(Directory.CreateDirectory(folder).FullName), state);
 			if (callback != null)
 			{
-				task.ContinueWith(t => callback(t));
+				// Like the console's device, the open completes after the work already queued on the UI thread.
+				task.ContinueWith(t => System.Windows.Deployment.Current.Dispatcher.BeginInvoke(() => callback(t)));
 			}
 
 			return task;

@@ -1,11 +1,11 @@
 // Stand-in for the console's part in starting the app, and no more: it runs the UI thread, signs in
-// the gamer named on its command line, passes the init parameters (the settings that point the app at
+// the gamers named on its command line, passes the init parameters (the settings that point the app at
 // the replacement server, and optional XboxLaunchData for a deep link), creates the app's App and
 // raises Startup, reads controller buttons (A, B, X, Y) from standard input as GamePadButtonDown on the
 // current page, and prints what the screen would show: each page navigated to and, once settled, the
 // state of its view model and of the views inside it. It ends on end of input, "quit" or app exit.
 //
-//   XboxHost [gamertag] --server http://127.0.0.1:5080 [--launch "VIDEO|id"]
+//   XboxHost [gamertag ...] --server http://127.0.0.1:5080 [--launch "VIDEO|id"]
 namespace XboxHost
 {
 	using System;
@@ -25,39 +25,22 @@ namespace XboxHost
 	using MIVEVEX.Xbox.Common.Helpers;
 	using MIVEVEX.Xbox.UI;
 
-	internal static class Program
+	public static class Program
 	{
 		private static App app;
 
 		private static int Main(string[] args)
 		{
-			string gamertag = null, server = "http://127.0.0.1:5080";
-			var initParams = new Dictionary<string, string>();
+			string server = "http://127.0.0.1:5080", launchData = null;
+			var gamertags = new List<string>();
 			for (int i = 0; i < args.Length; i++)
 			{
-				if (args[i] == "--server") server = args[++i].TrimEnd('/');
-				else if (args[i] == "--launch") initParams["XboxLaunchData"] = args[++i];
-				else gamertag = args[i];
+				if (args[i] == "--server") server = args[++i];
+				else if (args[i] == "--launch") launchData = args[++i];
+				else gamertags.Add(args[i]);
 			}
-			initParams["VideoApiBaseUrl"] = server + "/v1/";
-			initParams["GameApiBaseUrl"] = server + "/legacy/v1/";
-			initParams["LiveStreamUrl"] = server + "/live/on-now.m3u8";
-			initParams["FullAvatarUrlTemplate"] = server + "/avatars/{0}/avatar-body.png";
-			initParams["BackgroundHomeUri"] = server + "/img/bg-home.jpg";
-			initParams["BackgroundLiveUri"] = server + "/img/bg-live.jpg";
-
-			// The console's region.
-			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
-			if (gamertag != null)
-			{
-				SignedInGamer.SignIn(gamertag, PlayerIndex.One, true);
-			}
-			OnUi(() =>
-			{
-				app = new App();
-				app.RaiseStartup(initParams);
-				((Frame)app.RootVisual).Navigated += (s, e) => Console.WriteLine("navigated: " + e.Content.GetType().Name);
-			});
+			Start(server, launchData, gamertags.ToArray());
+			((Frame)app.RootVisual).Navigated += (s, e) => Console.WriteLine("navigated: " + e.Content.GetType().Name);
 
 			string last = null;
 			while (true)
@@ -82,10 +65,45 @@ namespace XboxHost
 			}
 		}
 
-		private static void OnUi(Action action)
+		/// <summary>
+		/// Signs the gamers in (player one first), then creates the app and raises Startup with the init
+		/// parameters that point it at the server.
+		/// </summary>
+		public static App Start(string server, string launchData, params string[] gamertags)
+		{
+			server = server.TrimEnd('/');
+			var initParams = new Dictionary<string, string>
+			{
+				{ "VideoApiBaseUrl", server + "/v1/" },
+				{ "GameApiBaseUrl", server + "/legacy/v1/" },
+				{ "LiveStreamUrl", server + "/live/on-now.m3u8" },
+				{ "FullAvatarUrlTemplate", server + "/avatars/{0}/avatar-body.png" },
+				{ "BackgroundHomeUri", server + "/img/bg-home.jpg" },
+				{ "BackgroundLiveUri", server + "/img/bg-live.jpg" }
+			};
+			if (launchData != null)
+			{
+				initParams["XboxLaunchData"] = launchData;
+			}
+
+			// The console's region.
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("en-US");
+			for (int i = 0; i < gamertags.Length; i++)
+			{
+				SignedInGamer.SignIn(gamertags[i], (PlayerIndex)i, true);
+			}
+			OnUi(() =>
+			{
+				app = new App();
+				app.RaiseStartup(initParams);
+			});
+			return app;
+		}
+
+		public static void OnUi(Action action)
 		{
 			var done = new ManualResetEventSlim();
-			Deployment.Current.Dispatcher.BeginInvoke(() => { action(); done.Set(); });
+			Deployment.Current.Dispatcher.BeginInvoke(() => { try { action(); } finally { done.Set(); } });
 			done.Wait(TimeSpan.FromSeconds(10));
 		}
 
@@ -111,7 +129,7 @@ namespace XboxHost
 			return screen;
 		}
 
-		private static string Describe()
+		public static string Describe()
 		{
 			var page = ((Frame)app.RootVisual).Content as CoreView;
 			if (page == null)

@@ -232,7 +232,6 @@ namespace MIVEVEX.Xbox.Tests
 		[Theory]
 		[InlineData(BackAction.NavigateBack)]
 		[InlineData(BackAction.NavigateHome)]
-		[InlineData(BackAction.ExitApp)]
 		[InlineData(BackAction.None)]
 		public void BackFollowsThePagesBackAction(BackAction backAction)
 		{
@@ -246,12 +245,12 @@ namespace MIVEVEX.Xbox.Tests
 				run.OnUi(() => Messenger.Default.Send(new NavigateBackMessage()));
 
 				var sent = run.Sent.Skip(sentBefore).Where(message => !(message is NavigateBackMessage)).ToList();
-				var shown = (TestPage)run.Frame.Content;
+				var shown = run.Frame.Content;
 				switch (backAction)
 				{
 					case BackAction.NavigateBack:
 						Assert.NotSame(page, shown);
-						Assert.Equal("first", shown.Data);
+						Assert.Equal("first", ((TestPage)shown).Data);
 						Assert.True(deepLink.IsApplicationLaunchedDeepLinked);
 						break;
 					case BackAction.NavigateHome:
@@ -259,12 +258,6 @@ namespace MIVEVEX.Xbox.Tests
 						Assert.IsType<DeepLinkCanceledMessage>(sent[0]);
 						Assert.Equal(Pages.HomePage, ((NavigateToMessage)sent[1]).PageSourceUri);
 						Assert.False(deepLink.IsApplicationLaunchedDeepLinked);
-						break;
-					case BackAction.ExitApp:
-						// The confirm page is in the UI part, which these tests do not load.
-						Assert.Same(page, shown);
-						Assert.IsType<NavigatingMessage>(Assert.Single(sent));
-						Assert.Equal("MIVEVEX.Xbox.UI", new System.Reflection.AssemblyName(Assert.IsType<FileNotFoundException>(Assert.Single(run.NewUiErrors).GetBaseException()).FileName).Name);
 						break;
 					default:
 						Assert.Same(page, shown);

@@ -1,0 +1,82 @@
+namespace MIVEVEX.Xbox.Tests
+{
+	using System;
+	using System.IO;
+	using System.Linq;
+	using System.Threading;
+	using System.Windows.Controls;
+
+	using GalaSoft.MvvmLight.Messaging;
+
+	using Microsoft.Xna.Framework.GamerServices;
+	using Microsoft.Xna.Framework.Storage;
+
+	using MIVEVEX.Xbox.UI;
+
+	using XboxHost;
+
+	/// <summary>
+	/// Starts the app as the host does, against the replacement server, after ending the app an
+	/// earlier test started and signing its gamers out; each start gets a storage device of its own,
+	/// empty but for what Store put there.
+	/// </summary>
+	internal static class AppStart
+	{
+		private static App app;
+
+		private static string storage;
+
+		/// <summary>
+		/// Stores a gamer's settings file for the next start.
+		/// </summary>
+		public static void Store(string gamertag, string userModelJson)
+		{
+			storage = storage ?? Path.Combine(Path.GetTempPath(), "MIVEVEX.Xbox.Tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(storage, "MIVEVEXDataContainer"));
+			File.WriteAllText(Path.Combine(storage, "MIVEVEXDataContainer", gamertag + ".dat"), userModelJson);
+		}
+
+		public static App Start(string launchData, params string[] gamertags)
+		{
+			var origin = TestServer.Origin;
+			if (app != null)
+			{
+				Program.OnUi(() => app.Shutdown());
+			}
+			Messenger.Reset();
+			foreach (var gamer in Gamer.SignedInGamers.ToList())
+			{
+				SignedInGamer.SignOut(gamer);
+			}
+			StorageDevice.RootFolder = storage ?? Path.Combine(Path.GetTempPath(), "MIVEVEX.Xbox.Tests", Guid.NewGuid().ToString("N"));
+			storage = null;
+			return app = Program.Start(origin, launchData, gamertags);
+		}
+
+		/// <summary>
+		/// The page shown; read it on the UI thread (in WaitFor or Program.OnUi).
+		/// </summary>
+		public static CoreView Page
+		{
+			get { return ((Frame)app.RootVisual).Content as CoreView; }
+		}
+
+		/// <summary>
+		/// Checks the condition on the UI thread every 50 ms, for at most 10 seconds; a condition that
+		/// throws (a view not there yet) is not met.
+		/// </summary>
+		public static bool WaitFor(Func<bool> condition)
+		{
+			for (var end = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < end; Thread.Sleep(50))
+			{
+				bool met = false;
+				Program.OnUi(() => { try { met = condition(); } catch (Exception) { } });
+				if (met)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+}
