@@ -1,5 +1,5 @@
-// Stand-in for the Xbox 360 SDK's Microsoft.Xbox.Input: the Kinect sensor state and the gamepad grid
-// focus helper. Default is a controller-only console: no sensor connected, modality Gamepad, no
+// Stand-in for the Xbox 360 SDK's Microsoft.Xbox.Input: the Kinect sensor state. Default is a
+// controller-only console: no sensor connected, modality Gamepad, no
 // engaged user. Host/test controls (events are raised on the UI thread):
 //   Kinect.SetDeviceStatus(status) raises DeviceStatusChanged;
 //   Kinect.SetInputModality(modality, engagedUser) sets CurrentInputModality/EngagedUserInformation;
@@ -8,7 +8,6 @@ namespace Microsoft.Xbox.Input
 {
 	using System;
 	using System.Windows;
-	using System.Windows.Controls;
 	using System.Windows.Input;
 
 	public enum InputModality
@@ -78,13 +77,6 @@ namespace Microsoft.Xbox.Input
 					UserIdentificationUpdate(null, new KinectUserIdentificationUpdateEventArgs(user));
 				}
 			});
-		}
-	}
-
-	public class GridFocusHelper
-	{
-		public GridFocusHelper(Grid grid)
-		{
 		}
 	}
 }
