@@ -5,12 +5,14 @@ namespace MIVEVEX.Xbox.Tests
 	using System.Linq;
 	using System.Threading;
 	using System.Windows.Controls;
+	using System.Windows.Input;
 
 	using GalaSoft.MvvmLight.Messaging;
 
 	using Microsoft.Xna.Framework.GamerServices;
 	using Microsoft.Xna.Framework.Storage;
 
+	using MIVEVEX.Xbox.Common.InversionOfControl;
 	using MIVEVEX.Xbox.UI;
 
 	using XboxHost;
@@ -39,18 +41,43 @@ namespace MIVEVEX.Xbox.Tests
 		public static App Start(string launchData, params string[] gamertags)
 		{
 			var origin = TestServer.Origin;
+			End();
+			StorageDevice.RootFolder = storage ?? Path.Combine(Path.GetTempPath(), "MIVEVEX.Xbox.Tests", Guid.NewGuid().ToString("N"));
+			storage = null;
+			return app = Program.Start(origin, launchData, gamertags);
+		}
+
+		/// <summary>
+		/// Joins the parts as the start does (AppModule), with no app running and nobody signed in, for
+		/// tests of the services and providers alone.
+		/// </summary>
+		public static void Join()
+		{
+			var origin = TestServer.Origin;
+			End();
+			IoC.Initialize(new AppModule());
+		}
+
+		/// <summary>
+		/// Presses a controller button on the page shown, as the host does.
+		/// </summary>
+		public static void Press(GamePadButton button)
+		{
+			Program.OnUi(() => Page.RaiseGamePadButtonDown(button));
+		}
+
+		private static void End()
+		{
 			if (app != null)
 			{
 				Program.OnUi(() => app.Shutdown());
+				app = null;
 			}
 			Messenger.Reset();
 			foreach (var gamer in Gamer.SignedInGamers.ToList())
 			{
 				SignedInGamer.SignOut(gamer);
 			}
-			StorageDevice.RootFolder = storage ?? Path.Combine(Path.GetTempPath(), "MIVEVEX.Xbox.Tests", Guid.NewGuid().ToString("N"));
-			storage = null;
-			return app = Program.Start(origin, launchData, gamertags);
 		}
 
 		/// <summary>

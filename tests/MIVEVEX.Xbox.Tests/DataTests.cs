@@ -16,18 +16,12 @@ namespace MIVEVEX.Xbox.Tests
 	using Microsoft.Xna.Framework.Storage;
 
 	using MIVEVEX.Xbox.Common;
-	using MIVEVEX.Xbox.Common.Authentication;
 	using MIVEVEX.Xbox.Common.InversionOfControl;
-	using MIVEVEX.Xbox.Common.Network;
 	using MIVEVEX.Xbox.Common.Resources;
-	using MIVEVEX.Xbox.Common.Serialization;
-	using MIVEVEX.Xbox.Data;
 	using MIVEVEX.Xbox.Models;
 	using MIVEVEX.Xbox.Services;
 	using MIVEVEX.Xbox.Services.Messages;
-	using MIVEVEX.Xbox.Services.SignedInGamers;
-
-	using Ninject.Modules;
+	using MIVEVEX.Xbox.UI;
 
 	using Xunit;
 
@@ -61,28 +55,6 @@ namespace MIVEVEX.Xbox.Tests
 		}
 	}
 
-	/// <summary>
-	/// The Data part as the start binds it: one instance of each, one UserDataRepository for all its
-	/// interfaces.
-	/// </summary>
-	public class DataModule : NinjectModule
-	{
-		public override void Load()
-		{
-			this.Bind<ISerialization>().To<JsonSerialization>().InSingletonScope();
-			this.Bind<INetworkWebRequestMaker>().To<NetworkWebRequestMaker>().InSingletonScope();
-			this.Bind<IAuthenticatedUserRepository>().To<AuthenticatedUserRepository>().InSingletonScope();
-			this.Bind<ISignedInGamersProvider>().To<SignedInGamersProvider>().InSingletonScope();
-			this.Bind<ILocalStorageProvider>().To<LocalStorageProvider>().InSingletonScope();
-			this.Bind<IVideosDataProvider, IEpisodeDataProvider>().To<VideosDataProvider>().InSingletonScope();
-			this.Bind<ISearchDataProvider>().To<SearchDataProvider>().InSingletonScope();
-			this.Bind<IReviewDataProvider>().To<ReviewDataProvider>().InSingletonScope();
-			this.Bind<IAuthenticationProvider>().To<AuthenticationProvider>().InSingletonScope();
-			this.Bind<IBookmarkDataRepository, IPlaybackProgressDataRepository, IUserSettingsDataRepository, ISearchHistoryDataRepository>()
-				.To<UserDataRepository>().InSingletonScope();
-		}
-	}
-
 	public class DataTests
 	{
 		private readonly string origin = TestServer.Origin;
@@ -93,7 +65,7 @@ namespace MIVEVEX.Xbox.Tests
 
 		public DataTests()
 		{
-			IoC.Initialize(new DataModule());
+			AppStart.Join();
 			this.videos = IoC.Get<IVideosDataProvider>();
 			this.episodes = IoC.Get<IEpisodeDataProvider>();
 		}
@@ -221,7 +193,7 @@ namespace MIVEVEX.Xbox.Tests
 				Assert.True(SpinWait.SpinUntil(() => FileHolds(file, "\"NotifiedPresenceSharing\":true"), 10000));
 				((IAppService)writer).StopService();
 
-				IoC.Initialize(new DataModule());
+				IoC.Initialize(new AppModule());
 				var reader = IoC.Get<IUserSettingsDataRepository>();
 				var read = new ManualResetEventSlim();
 				reader.UserSettingsAvailable += (s, e) => read.Set();
