@@ -44,6 +44,7 @@ namespace MIVEVEX.Xbox.Services.Navigation
             MessengerInstance.Register<NavigateBackMessage>(this, true, OnNavigateBackMessage);
             MessengerInstance.Register<ApplicationShutdownMessage>(this, true, OnApplicationShutdownMessage);
             MessengerInstance.Register<NavigateToErrorMessage>(this, true, OnNavigateToErrorMessage);
+            MessengerInstance.Register<OpenMoreViewMessage>(this, true, OnOpenMoreViewMessage);
         }
 
         /// <summary>
@@ -237,6 +238,7 @@ namespace MIVEVEX.Xbox.Services.Navigation
             MessengerInstance.Unregister<NavigateBackMessage>(this, OnNavigateBackMessage);
             MessengerInstance.Unregister<ApplicationShutdownMessage>(this, OnApplicationShutdownMessage);
             MessengerInstance.Unregister<NavigateToErrorMessage>(this, OnNavigateToErrorMessage);
+            MessengerInstance.Unregister<OpenMoreViewMessage>(this, OnOpenMoreViewMessage);
         }
 
         /// <summary>
@@ -257,6 +259,14 @@ namespace MIVEVEX.Xbox.Services.Navigation
             // Sends the error data on to the error page through the same mechanism that stores
             // data under a key.
             OnNavigateToMessage(new NavigateToMessage(Pages.ErrorPromptPage, msg.Data));
+        }
+
+        /// <summary>
+        /// Opens a list's full contents on the More page.
+        /// </summary>
+        private void OnOpenMoreViewMessage(OpenMoreViewMessage msg)
+        {
+            OnNavigateToMessage(new NavigateToMessage(Pages.MoreOverflowPage, msg.MorePageData));
         }
 
         /// <summary>

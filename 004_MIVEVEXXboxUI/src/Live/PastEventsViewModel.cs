@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
+using GalaSoft.MvvmLight.Command;
+using MIVEVEX.Xbox.Services.Messages;
 using System.Windows;
 using MIVEVEX.Xbox.Common.Resources;
 using MIVEVEX.Xbox.Common.ViewModel;
@@ -88,6 +91,21 @@ namespace MIVEVEX.Xbox.UI.Live
             {
                 itemViewModels = value;
                 RaisePropertyChanged("ItemViewModels");
+            }
+        }
+
+        /// <summary>
+        /// Opens the whole list on the More page under its overflow title.
+        /// </summary>
+        public ICommand OpenMoreCommand
+        {
+            get
+            {
+                return new RelayCommand(() => MessengerInstance.Send(new OpenMoreViewMessage(new MorePageData
+                {
+                    MoreOverflowTitle = OverflowTitle,
+                    List = ItemViewModels
+                })), () => ItemViewModels != null);
             }
         }
     }

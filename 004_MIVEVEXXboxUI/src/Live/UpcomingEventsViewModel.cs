@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
+using GalaSoft.MvvmLight.Command;
+using MIVEVEX.Xbox.Services.Messages;
 using MIVEVEX.Xbox.Common.Resources;
 using MIVEVEX.Xbox.Models;
 using MIVEVEX.Xbox.Services;
@@ -22,7 +25,7 @@ namespace MIVEVEX.Xbox.UI.Live
 
         public override void OnDataSet()
         {
-            VideosDataProvider.GetPastLiveEvents(GetVideosCompleted);
+            VideosDataProvider.GetUpcomingLiveEvents(GetVideosCompleted);
         }
 
         protected void GetVideosCompleted(List<MediaContentModel> result)
@@ -48,7 +51,7 @@ namespace MIVEVEX.Xbox.UI.Live
                 // items-available state is set even when the list is empty.
                 ItemViewModels = temp;
 
-                OverflowTitle = Localization.GetByLocalizationKey("OverflowTitleLivePast");
+                OverflowTitle = Localization.GetByLocalizationKey("OverflowTitleLiveUpcoming");
 
                 CurrentVisualStateName = "ItemsAvailableState";
             }
@@ -76,6 +79,21 @@ namespace MIVEVEX.Xbox.UI.Live
             {
                 itemViewModels = value;
                 RaisePropertyChanged("ItemViewModels");
+            }
+        }
+
+        /// <summary>
+        /// Opens the whole list on the More page under its overflow title.
+        /// </summary>
+        public ICommand OpenMoreCommand
+        {
+            get
+            {
+                return new RelayCommand(() => MessengerInstance.Send(new OpenMoreViewMessage(new MorePageData
+                {
+                    MoreOverflowTitle = OverflowTitle,
+                    List = ItemViewModels
+                })), () => ItemViewModels != null);
             }
         }
     }

@@ -1,9 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Input;
+using GalaSoft.MvvmLight.Command;
 using MIVEVEX.Xbox.Common;
 using MIVEVEX.Xbox.Common.Helpers;
 using MIVEVEX.Xbox.Models;
+using MIVEVEX.Xbox.Services.Messages;
 using MIVEVEX.Xbox.Services.Navigation;
+using MIVEVEX.Xbox.UI.OptionSelector;
 
 namespace MIVEVEX.Xbox.UI.MoreOverflow
 {
@@ -13,6 +18,8 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
     private Services.Messages.MorePageData realData;
     private string pageSubtitle;
     private string pageTitle;
+    private string filterActionName;
+    private string sortActionName;
 
     public override void OnDataSet()
     {
@@ -32,6 +39,47 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
       // Every entry in the list must already be a CoreViewModel, or Cast throws when ToList runs.
       var dataTemp = realData.List.Cast<CoreViewModel>().ToList();
       ListData = dataTemp;
+
+      // A list the actions handle is shown through the chosen filter and sort, at first the first
+      // of each; any other list stays as it came.
+      ViewModelListFilterAndSortHelper.FilterAndSortContent(
+        filterActionName ?? ViewModelListFilterAndSortHelper.FilterActionNamesForList(dataTemp).FirstOrDefault(),
+        sortActionName ?? ViewModelListFilterAndSortHelper.SortActionNamesForList(dataTemp).FirstOrDefault(),
+        dataTemp,
+        result => ListData = result);
+    }
+
+    /// <summary>
+    /// Offers the list's filters on the option page; the one chosen applies when this page shows
+    /// again.
+    /// </summary>
+    public ICommand FilterCommand
+    {
+      get
+      {
+        return OptionsCommand(ViewModelListFilterAndSortHelper.FilterActionNamesForList, name => filterActionName = name);
+      }
+    }
+
+    /// <summary>
+    /// Offers the list's sort orders on the option page, like FilterCommand.
+    /// </summary>
+    public ICommand SortCommand
+    {
+      get
+      {
+        return OptionsCommand(ViewModelListFilterAndSortHelper.SortActionNamesForList, name => sortActionName = name);
+      }
+    }
+
+    private ICommand OptionsCommand(Func<List<CoreViewModel>, List<string>> optionsForList, Action<string> choose)
+    {
+      return new RelayCommand(() => MessengerInstance.Send(new NavigateToMessage(Pages.OptionSelectorPage, new OptionSelectorData
+      {
+        Title = PageTitle,
+        Options = optionsForList(realData.List.Cast<CoreViewModel>().ToList()),
+        NotificationCallback = choose
+      })));
     }
 
     #region --- Data Properties ---

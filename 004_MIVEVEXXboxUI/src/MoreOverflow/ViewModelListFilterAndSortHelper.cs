@@ -7,6 +7,8 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
     using MIVEVEX.Xbox.Models;
     using MIVEVEX.Xbox.Services;
     using MIVEVEX.Xbox.UI.MoreOverflow.ViewModelListFilterAndSortActions;
+    using MIVEVEX.Xbox.UI.SharedItemViews.Episode;
+    using MIVEVEX.Xbox.UI.SharedItemViews.Series;
 
     public static class ViewModelListFilterAndSortHelper
     {
@@ -44,9 +46,12 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
             }
         }
 
+        /// <summary>
+        /// The media content actions filter and sort episode and series tiles only.
+        /// </summary>
         public static bool IsMediaItemViewModelList(List<CoreViewModel> models)
         {
-            return false;
+            return models.All(model => model is EpisodeItemViewModel || model is SeriesItemViewModel);
         }
 
         public static List<string> FilterActionNamesForList(List<CoreViewModel> models)

@@ -2,10 +2,14 @@ namespace MIVEVEX.Xbox.UI.Programs
 {
     using System.Collections.Generic;
     using System.Linq;
+    using System.Windows.Input;
+    using GalaSoft.MvvmLight.Command;
     using MIVEVEX.Xbox.Common;
     using MIVEVEX.Xbox.Common.InversionOfControl;
+    using MIVEVEX.Xbox.Common.Resources;
     using MIVEVEX.Xbox.Models;
     using MIVEVEX.Xbox.Services;
+    using MIVEVEX.Xbox.Services.Messages;
     using MIVEVEX.Xbox.Services.MyPlaylist;
     using MIVEVEX.Xbox.Services.ParentalControl;
     using MIVEVEX.Xbox.UI.SharedItemViews;
@@ -80,6 +84,22 @@ namespace MIVEVEX.Xbox.UI.Programs
                 this.RaisePropertyChanged("OverflowTitleKey");
             }
         }
+
+        /// <summary>
+        /// Opens the whole list on the More page under its overflow title.
+        /// </summary>
+        public ICommand OpenMoreCommand
+        {
+            get
+            {
+                return new RelayCommand(() => this.MessengerInstance.Send(new OpenMoreViewMessage(new MorePageData
+                {
+                    MoreOverflowTitle = Localization.GetByLocalizationKey(this.OverflowTitleKey),
+                    List = this.ProgramItemViewModels.ToList()
+                })), () => this.ProgramItemViewModels != null);
+            }
+        }
+
         public override void OnDataSet()
         {
             if(this.Videos != null)
