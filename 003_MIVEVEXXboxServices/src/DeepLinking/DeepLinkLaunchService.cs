@@ -131,6 +131,10 @@ namespace MIVEVEX.Xbox.Services.DeepLinking
                         launched = true;
                         Messenger.Default.Send(new NavigateToMessage(Pages.ProgramPivotPage, videoModel));
                     }
+                    else
+                    {
+                        NavigateToDeepLinkErrorScreen();
+                    }
                 });
             }
             else if (LaunchType == LaunchTypes.SHOW)
@@ -141,6 +145,10 @@ namespace MIVEVEX.Xbox.Services.DeepLinking
                     {
                         launched = true;
                         Messenger.Default.Send(new NavigateToMessage(Pages.SeriesPivotPage, seriesModel));
+                    }
+                    else
+                    {
+                        NavigateToDeepLinkErrorScreen();
                     }
                 });
             }

@@ -125,6 +125,7 @@ namespace MIVEVEX.Xbox.Services.Legend
                     Legend.SetBButtonText(RootVisual, Localization.GetByLocalizationKey("LegendBack"));
                     Legend.SetXButtonText(RootVisual, Localization.GetByLocalizationKey("LegendAppHome"));
                     gamePadActionX = SendGoAppHomeMessage;
+                    Legend.SetYButtonText(RootVisual, string.Empty);
                     gamePadActionY = null;
                     break;
                 case NavigationItemType.Endpoint:

@@ -1,7 +1,11 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
 using MIVEVEX.Xbox.Common.Resources;
 using MIVEVEX.Xbox.Services;
+using MIVEVEX.Xbox.Services.Messages;
+using MIVEVEX.Xbox.UI.OptionSelector;
 using Ninject;
 
 namespace MIVEVEX.Xbox.UI.PlaybackSettings
@@ -47,8 +51,13 @@ namespace MIVEVEX.Xbox.UI.PlaybackSettings
     {
       get
       {
-        // Returns a new command on each read.
-        return new RelayCommand(() => { });
+        // Returns a new command on each read; the picker offers Off and the console's language.
+        return new RelayCommand(() => MessengerInstance.Send(new NavigateToMessage(Pages.OptionSelectorPage, new OptionSelectorData
+          {
+            Title = Localization.GetByLocalizationKey("ClosedCaptionOptionsTitle"),
+            Options = new List<string> { OffClosedCaptionOption, CultureInfo.CurrentUICulture.Name },
+            NotificationCallback = OnOptionsCallback
+          })));
       }
     }
 

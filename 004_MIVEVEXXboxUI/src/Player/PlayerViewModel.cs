@@ -238,7 +238,7 @@ namespace MIVEVEX.Xbox.UI.Player
         {
             get
             {
-                return string.Empty;
+                return UserSettingsDataRepository.ClosedCaptionLanguage ?? string.Empty;
             }
         }
 

@@ -1,0 +1,296 @@
+namespace MIVEVEX.Xbox.Tests
+{
+	using System;
+	using System.Collections.Generic;
+	using System.Diagnostics;
+	using System.Linq;
+	using System.Reflection;
+	using System.Windows;
+	using System.Windows.Input;
+
+	using GalaSoft.MvvmLight.Messaging;
+
+	using Microsoft.Xbox.Controls;
+	using Microsoft.Xbox.Input;
+	using Microsoft.Xna.Framework.Audio;
+	using Microsoft.Xna.Framework.GamerServices;
+
+	using MIVEVEX.Xbox.Common.Exceptions;
+	using MIVEVEX.Xbox.Common.Helpers;
+	using MIVEVEX.Xbox.Common.InversionOfControl;
+	using MIVEVEX.Xbox.Services.Messages;
+	using MIVEVEX.Xbox.UI;
+	using MIVEVEX.Xbox.UI.ConfirmExit;
+	using MIVEVEX.Xbox.UI.DeepLinkPlaylist;
+	using MIVEVEX.Xbox.UI.ErrorPrompt;
+	using MIVEVEX.Xbox.UI.Home;
+	using MIVEVEX.Xbox.UI.Live;
+	using MIVEVEX.Xbox.UI.OptionSelector;
+	using MIVEVEX.Xbox.UI.PlaybackSettings;
+	using MIVEVEX.Xbox.UI.Player;
+	using MIVEVEX.Xbox.UI.ProgramPivot;
+	using MIVEVEX.Xbox.UI.Search;
+	using MIVEVEX.Xbox.UI.Series;
+	using MIVEVEX.Xbox.UI.SeriesPivot;
+	using MIVEVEX.Xbox.UI.SharedItemViews.Series;
+	using MIVEVEX.Xbox.UI.VodSettings;
+
+	using Xunit;
+
+	/// <summary>
+	/// Jobs 36-45: settings tab, closed captions, navigation, back and exit, error prompt, deep links,
+	/// legend and gamepad, sounds, voice commands and the featured pre-cache, from the app as the host
+	/// starts it.
+	/// </summary>
+	public class JobsDETests
+	{
+		#region Job 36-37: settings
+
+		[Fact]
+		public void SettingsTabTunerFollowsTheSensorAndOpensTheGuide()
+		{
+			var settings = StartHome().Embedded<VodSettingsView, VodSettingsViewModel>();
+			Assert.True(AppStart.WaitFor(() => settings.CurrentVisualStateName == "TunerButtonDisabled"));
+			try
+			{
+				Kinect.SetInputModality(Microsoft.Xbox.Input.InputModality.Kinect, new UserInformation(7, 0));
+				Kinect.SetDeviceStatus(KinectDeviceStatus.Connected);
+				Assert.True(AppStart.WaitFor(() => settings.CurrentVisualStateName == "TunerButtonEnabled"));
+
+				int shown = NuiGuide.ControllerRequiredShownCount, troubleshooting = NuiGuide.TroubleshootingShownCount;
+				XboxHost.Program.OnUi(() => settings.StartNuiTuner.Execute(null));
+				Assert.True(AppStart.WaitFor(() => NuiGuide.ControllerRequiredShownCount == shown + 1 && NuiGuide.TroubleshootingShownCount == troubleshooting + 1));
+
+				Kinect.SetDeviceStatus(KinectDeviceStatus.NotConnected);
+				Assert.True(AppStart.WaitFor(() => settings.CurrentVisualStateName == "TunerButtonDisabled" && !settings.StartNuiTuner.CanExecute(null)));
+			}
+			finally
+			{
+				Kinect.SetDeviceStatus(KinectDeviceStatus.NotConnected);
+				Kinect.SetInputModality(Microsoft.Xbox.Input.InputModality.Gamepad, null);
+			}
+		}
+
+		[Fact]
+		public void ClosedCaptionLanguagePickedIsShownStoredAndReadByThePlayer()
+		{
+			var settings = StartHome().Embedded<VodSettingsView, VodSettingsViewModel>();
+			XboxHost.Program.OnUi(() => settings.DisplayPlaybackSettingsCommand.Execute(null));
+			Assert.True(AppStart.WaitFor(() => Page<PlaybackSettingsViewModel>().ClosedCaptionLanguage == "Off"));
+
+			XboxHost.Program.OnUi(() => Page<PlaybackSettingsViewModel>().DisplayLanguageOptionsCommand.Execute(null));
+			OptionSelectorViewModel options = null;
+			Assert.True(AppStart.WaitFor(() => (options = Page<OptionSelectorViewModel>()).CurrentVisualStateName == "TwoOptionsState"
+				&& options.OptionTitle == "Closed captions" && options.OptionOneItem == "Off" && options.OptionTwoItem == "en-US"));
+
+			XboxHost.Program.OnUi(() => options.OptionButtonClicked.Execute("en-US"));
+			Assert.True(AppStart.WaitFor(() => Page<PlaybackSettingsViewModel>().ClosedCaptionLanguage == "en-US"));
+			Assert.Equal("en-US", IoC.Get<PlayerViewModel>().ClosedCaptionManifestLanguage);
+		}
+
+		#endregion
+
+		#region Job 38-40: navigation, back and exit, error prompt
+
+		[Fact]
+		public void TilePressHandsItsSeriesToTheSeriesPage()
+		{
+			var series = StartHome().Embedded<SeriesView, SeriesViewModel>();
+			SeriesItemViewModel tile = null;
+			Assert.True(AppStart.WaitFor(() => (tile = series.SeriesItemViewModels.OfType<SeriesItemViewModel>().First()) != null));
+
+			XboxHost.Program.OnUi(() => tile.NavigateToSeriesOverviewCommand.Execute(null));
+			Assert.True(AppStart.WaitFor(() => ReferenceEquals(Page<SeriesPivotViewModel>().SeriesModel, tile.SeriesModel)));
+		}
+
+		[Fact]
+		public void BackOnHomeAsksToConfirmExitCancelReturnsAndConfirmExits()
+		{
+			var app = StartHome().App;
+			Press(GamePadButton.B);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is ConfirmExitView));
+			XboxHost.Program.OnUi(() => Page<ConfirmExitViewModel>().CancelCommand.Execute(null));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+
+			Press(GamePadButton.B);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is ConfirmExitView));
+			XboxHost.Program.OnUi(() => Page<ConfirmExitViewModel>().ContinueCommand.Execute(null));
+			Assert.True(AppStart.WaitFor(() => app.IsShutDown));
+		}
+
+		[Fact]
+		public void ErrorPromptOffersRetryGoHomeOrExitAsTheErrorDataSays()
+		{
+			StartHome();
+			ShowError(ErrorOptions.RetryOrExitApplication, "BackOrExit");
+			XboxHost.Program.OnUi(() => Page<ErrorPromptViewModel>().RetryCommand.Execute(null));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+
+			ShowError(ErrorOptions.ApplicationHomeOrExitApplication, "GoHomeOrExit");
+			XboxHost.Program.OnUi(() => Page<ErrorPromptViewModel>().GoHomeCommand.Execute(null));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+
+			ShowError(ErrorOptions.ExitApplication, "ExitOnly");
+			Press(GamePadButton.B);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is ConfirmExitView));
+		}
+
+		#endregion
+
+		#region Job 41: deep links
+
+		[Theory]
+		[InlineData("live", typeof(LivePivotView))]
+		[InlineData("VIDEO/v-halo4-trailer", typeof(ProgramPivotView))]
+		[InlineData("SHOW/4c54ce082db5b95aaa000020", typeof(SeriesPivotView))]
+		[InlineData("PLAYLIST/featured", typeof(DeepLinkPlaylistView))]
+		public void DeepLinkLaunchOpensItsPage(string launchData, Type page)
+		{
+			StartStored(launchData);
+			Assert.True(AppStart.WaitFor(() => page.IsInstanceOfType(AppStart.Page)));
+		}
+
+		[Theory]
+		[InlineData("VIDEO/v-unplayable")]
+		[InlineData("SHOW/s-unknown")]
+		public void DeepLinkToAnUnplayableVideoOrUnknownShowEndsOnTheDeepLinkErrorPage(string launchData)
+		{
+			StartStored(launchData);
+			Assert.True(AppStart.WaitFor(() => Page<ErrorPromptViewModel>().ErrorTitle == "Video not found"
+				&& Page<ErrorPromptViewModel>().CurrentVisualStateName == "ExitOnly"));
+		}
+
+		#endregion
+
+		#region Job 42-44: legend and gamepad, sounds, voice
+
+		[Fact]
+		public void LegendLabelsAndGamepadButtonsFollowThePage()
+		{
+			var frame = StartHome().Frame;
+			XboxHost.Program.OnUi(() => Assert.Equal(new[] { "Select", "Exit", "", "Search" }, LegendTexts(frame)));
+
+			Press(GamePadButton.Y);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView && LegendTexts(frame).SequenceEqual(new[] { "Select", "Back", "App home", "" })));
+			Press(GamePadButton.X);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+			Press(GamePadButton.Y);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
+			Press(GamePadButton.B);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView && LegendTexts(frame)[1] == "Exit"));
+		}
+
+		[Fact]
+		public void BackPressPlaysTheBackSound()
+		{
+			StartHome();
+			Press(GamePadButton.Y);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
+			int played = SoundEffect.PlayCount;
+			Press(GamePadButton.B);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+			Assert.Equal(played + 1, SoundEffect.PlayCount);
+		}
+
+		[Fact]
+		public void VoiceCommandsGoToSearchHomeAndBack()
+		{
+			// A console runs one app per process; the shared back command still holds the handlers
+			// of apps earlier tests started.
+			typeof(VuiCommand).GetField("Executed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(VuiCommands.GoBack, null);
+			StartHome();
+
+			Assert.True(VuiBar.Current.Recognize("Search"));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
+			Assert.True(VuiBar.Current.Recognize("Go home"));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+			Assert.True(VuiBar.Current.Recognize("Search"));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
+			Assert.True(VuiBar.Current.Recognize(VuiCommands.GoBack.SemanticValue));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+		}
+
+		#endregion
+
+		#region Job 45: pre-cache
+
+		[Fact]
+		public void FeaturedVideosAreFetchedAfterTheFirstAuthentication()
+		{
+			// The deep link ends on the error page, so no page asks for the featured list itself.
+			var requested = new List<string>();
+			using (var listener = new ActivityListener
+			{
+				ShouldListenTo = source => source.Name == "System.Net.Http",
+				Sample = (ref ActivityCreationOptions<ActivityContext> options) => ActivitySamplingResult.AllData,
+				ActivityStopped = activity => { lock (requested) { requested.Add(Convert.ToString(activity.GetTagItem("url.full"))); } }
+			})
+			{
+				ActivitySource.AddActivityListener(listener);
+				StartStored("SHOW/s-unknown");
+				Assert.True(AppStart.WaitFor(() => AppStart.Page is ErrorPromptView));
+				Assert.True(AppStart.WaitFor(() => { lock (requested) { return requested.Count(u => u.Contains("/v1/playlists/featured")) == 1; } }));
+			}
+		}
+
+		#endregion
+
+		#region Helpers
+
+		private App App
+		{
+			get { return (App)Application.Current; }
+		}
+
+		private XboxApplicationFrame Frame
+		{
+			get { return (XboxApplicationFrame)Application.Current.RootVisual; }
+		}
+
+		private static void StartStored(string launchData)
+		{
+			AppStart.Store("Tester", "{\"GamerTag\":\"Tester\",\"PromptedUserForUsageData\":true,\"NotifiedPresenceSharing\":true}");
+			AppStart.Start(launchData, "Tester");
+		}
+
+		private JobsDETests StartHome()
+		{
+			StartStored(null);
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+			return this;
+		}
+
+		private TViewModel Embedded<TView, TViewModel>() where TView : CoreView where TViewModel : CoreViewModel
+		{
+			TViewModel viewModel = null;
+			Assert.True(AppStart.WaitFor(() => (viewModel = VisualTreeQueryHelper.FindChildrenOfType<TView>(AppStart.Page).Single().ViewModel as TViewModel) != null));
+			return viewModel;
+		}
+
+		/// <summary>
+		/// The current page's view model; throws (not yet, in WaitFor) while another page is shown.
+		/// </summary>
+		private static TViewModel Page<TViewModel>() where TViewModel : CoreViewModel
+		{
+			return (TViewModel)AppStart.Page.ViewModel;
+		}
+
+		private static void Press(GamePadButton button)
+		{
+			XboxHost.Program.OnUi(() => AppStart.Page.RaiseGamePadButtonDown(button));
+		}
+
+		private static void ShowError(ErrorOptions options, string state)
+		{
+			XboxHost.Program.OnUi(() => Messenger.Default.Send(new NavigateToErrorMessage(new ErrorData { Title = "t", Message = "m", ErrorOptionsProvided = options })));
+			Assert.True(AppStart.WaitFor(() => Page<ErrorPromptViewModel>().CurrentVisualStateName == state));
+		}
+
+		private static string[] LegendTexts(XboxApplicationFrame frame)
+		{
+			return new[] { Legend.GetAButtonText(frame), Legend.GetBButtonText(frame), Legend.GetXButtonText(frame), Legend.GetYButtonText(frame) };
+		}
+
+		#endregion
+	}
+}
