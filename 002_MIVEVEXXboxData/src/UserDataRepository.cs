@@ -116,7 +116,9 @@ namespace MIVEVEX.Xbox.Data
                 Users.Add(gamerTag, new UserModel { GamerTag = gamerTag });
                 LocalStorageProvider.Read(this.GetFileName(gamerTag), (data) =>
                     {
-                        if (!String.IsNullOrEmpty(data))
+                        // A missing or empty file keeps the placeholder, and the settings are still
+                        // announced so a first-run gamer is routed too.
+                        if (data != null)
                         {
                             try
                             {
@@ -126,13 +128,12 @@ namespace MIVEVEX.Xbox.Data
                                     Users[gamerTag] = model;
                                 }
 
-                                // The event names the application owner, not the gamer whose file
-                                // was just read.
+                                // The event names the gamer whose file was just read.
                                 if (SignedInGamersProvider.ApplicationOwnerUser != null)
                                 {
                                     InvokeUserSettingsAvailable(new UserSettingsAvailableEventArgs
                                         {
-                                            Gamer = SignedInGamersProvider.ApplicationOwnerUser
+                                            Gamer = SignedInGamersProvider.GetSignedInGamer(gamerTag)
                                         });
                                 }
                             }

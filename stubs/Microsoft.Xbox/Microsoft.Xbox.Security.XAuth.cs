@@ -3,7 +3,8 @@
 // UserId is a stable number derived from the gamertag and whose bytes are a small SAML-like
 // assertion naming the gamer and the requested URN. Completed is raised once on the UI thread.
 // GetTokenAsync throws at once when the service is not started or no gamer is signed in to LIVE at
-// that index. Host/test record: XAuthService.IsStarted.
+// that index, or while the host/test sets XAuthService.IsUnavailable (LIVE cannot be reached).
+// Host/test record: XAuthService.IsStarted.
 namespace Microsoft.Xbox.Security.XAuth
 {
 	using System;
@@ -16,6 +17,8 @@ namespace Microsoft.Xbox.Security.XAuth
 	public static class XAuthService
 	{
 		public static bool IsStarted { get; private set; }
+
+		public static bool IsUnavailable { get; set; }
 
 		public static void Start(bool bypassNsalCheck)
 		{
@@ -68,7 +71,7 @@ namespace Microsoft.Xbox.Security.XAuth
 		public void GetTokenAsync(int playerIndex, Uri urn)
 		{
 			SignedInGamer gamer = Gamer.SignedInGamers.FirstOrDefault(g => (int)g.PlayerIndex == playerIndex && g.IsSignedInToLive);
-			if (!XAuthService.IsStarted || gamer == null)
+			if (!XAuthService.IsStarted || XAuthService.IsUnavailable || gamer == null)
 			{
 				throw new InvalidOperationException("No gamer is signed in to Xbox LIVE at player index " + playerIndex + ".");
 			}

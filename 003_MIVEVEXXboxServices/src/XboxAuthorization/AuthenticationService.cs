@@ -26,6 +26,10 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
 
         private IAuthenticatedUser LastRedirectedUser { get; set; }
 
+        // Set while a Live gamer without an app token is sent to link an account; until then no
+        // other redirect takes the app on.
+        private bool isAssociating;
+
         private void AuthenticateSignedInGamer(string gamerTag)
         {
             RemoveAuthenticatedUsers();
@@ -39,6 +43,7 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
                         authenticatedUser.GamerTag = gamer.Gamertag;
                         authenticatedUser.PlayerIndex = gamer.PlayerIndex;
                         AuthenticatedUserRepository.AddAuthenticatedUser(gamer.Gamertag, authenticatedUser);
+                        isAssociating = false;
 
                         Messenger.Default.Send(new UserAuthenticatedMessage()
                                                {
@@ -98,6 +103,10 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
 
                             callback(authenticatedUser);
                         });
+                }
+                else
+                {
+                    callback(null);
                 }
             });
         }
@@ -230,6 +239,18 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
             if (LastRedirectedUser == null ||
                 LastRedirectedUser != AuthenticatedUserRepository.AuthenticatedUser)
             {
+                // Until the account is linked only the association leads on. A gamer not yet asked
+                // about usage data answers first; the answer sends UserInitializedMessage back here.
+                if (success && isAssociating)
+                {
+                    return;
+                }
+                if (success && !userSettingsDataRepository.PromptedUserForUsageData)
+                {
+                    Messenger.Default.Send(new NavigateToMessage(Pages.UsageSettingPage));
+                    return;
+                }
+
                 LastRedirectedUser = AuthenticatedUserRepository.AuthenticatedUser;
 
                 if(success)
@@ -246,6 +267,14 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
                 }
                 else if (SignedInGamerProvider.SignedInGamersHaveXboxLiveAccess())
                 {
+                    // With authentication on, a Live gamer who got no app token links an account
+                    // first; the association authenticates the gamer again.
+                    if (Settings.IsAuthenticationEnabled)
+                    {
+                        isAssociating = true;
+                        Messenger.Default.Send(new NavigateToMessage(Pages.AssociateUserPage));
+                        return;
+                    }
                     LaunchService = IoC.Get<IDeepLinkLaunchService>();
                     if(LaunchService.IsApplicationLaunchedDeepLinked)
                     {
@@ -278,6 +307,12 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
             foreach (var gamer in SignedInGamerProvider.SignedInGamers)
             {
                 OnGamerSignedIn(gamer.Gamertag);
+            }
+
+            // With nobody signed in there is no sign-in to follow, so the gate shows the sign-in page.
+            if (SignedInGamerProvider.SignedInGamers.Count == 0)
+            {
+                HandleSignedInGamerStatusChange();
             }
         }
     }

@@ -167,10 +167,15 @@ namespace MIVEVEX.Xbox.UI.SignInAssociate
                         }
                         break;
                     // An already-associated connection shows the same message as a bad password.
-                    // Status values not listed leave the logging-in state as it is.
                     case AssociationResultsStatus.SocialConnectionAlreadyAssociated:
                         {
                             ValidationMessage = Localization.GetByLocalizationKey("LiveSignInValidationBadCombo");
+                            CurrentVisualStateName = InvalidLoginState;
+                        }
+                        break;
+                    case AssociationResultsStatus.UnableToRetrieveApplicationToken:
+                        {
+                            ValidationMessage = Localization.GetByLocalizationKey("ErrorPromptServerErrorMessage");
                             CurrentVisualStateName = InvalidLoginState;
                         }
                         break;
