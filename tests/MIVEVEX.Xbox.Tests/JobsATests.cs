@@ -44,7 +44,7 @@ namespace MIVEVEX.Xbox.Tests
 		private const string Prompted = "{\"GamerTag\":\"Tester\",\"PromptedUserForUsageData\":true}";
 
 		[Fact]
-		public void Job1_StartRoutesHomeToTheDeepLinkOrToSignIn()
+		public void Job1_StartRoutesHomeOrToTheDeepLink()
 		{
 			try
 			{
@@ -57,9 +57,6 @@ namespace MIVEVEX.Xbox.Tests
 				AppStart.Store("Tester", Prompted);
 				AppStart.Start("LIVE", "Tester");
 				Assert.True(AppStart.WaitFor(() => AppStart.Page is LivePivotView));
-
-				AppStart.Start(null);
-				Assert.True(AppStart.WaitFor(() => AppStart.Page is SignInView));
 			}
 			finally
 			{

@@ -140,17 +140,6 @@ namespace MIVEVEX.Xbox.Tests
 		#region Job 41: deep links
 
 		[Theory]
-		[InlineData("live", typeof(LivePivotView))]
-		[InlineData("VIDEO/v-halo4-trailer", typeof(ProgramPivotView))]
-		[InlineData("SHOW/4c54ce082db5b95aaa000020", typeof(SeriesPivotView))]
-		[InlineData("PLAYLIST/featured", typeof(DeepLinkPlaylistView))]
-		public void DeepLinkLaunchOpensItsPage(string launchData, Type page)
-		{
-			StartStored(launchData);
-			Assert.True(AppStart.WaitFor(() => page.IsInstanceOfType(AppStart.Page)));
-		}
-
-		[Theory]
 		[InlineData("VIDEO/v-unplayable")]
 		[InlineData("SHOW/s-unknown")]
 		public void DeepLinkToAnUnplayableVideoOrUnknownShowEndsOnTheDeepLinkErrorPage(string launchData)

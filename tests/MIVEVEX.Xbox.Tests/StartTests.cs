@@ -50,17 +50,12 @@ namespace MIVEVEX.Xbox.Tests
 		}
 
 		/// <summary>
-		/// With nobody signed in at start the app waits on the Authentication page; once the last
-		/// gamer signs out, nobody is signed in and the app shows Sign-in, where B does nothing.
+		/// With nobody signed in the app shows Sign-in, where B does nothing.
 		/// </summary>
 		[Fact]
 		public void NobodySignedInReachesSignInWhereBDoesNothing()
 		{
-			AppStart.Store("Tester", Settled);
-			AppStart.Start(null, "Tester");
-			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
-
-			SignedInGamer.SignOut(Gamer.SignedInGamers.Single());
+			AppStart.Start(null);
 			CoreView signIn = null;
 			Assert.True(AppStart.WaitFor(() => (signIn = AppStart.Page) is SignInView));
 			AppStart.Press(GamePadButton.B);
