@@ -1,8 +1,9 @@
 // Stand-in for the media player framework's player control (Microsoft.SilverlightMediaFramework.Core):
 // SMFPlayer, which the player page's XAML names, and its event arguments. It decodes nothing and
-// plays no ads. When it is loaded with a Playlist, or is given one while loaded, it plays the first
-// item on the UI thread: PlayState Buffering; on the next dispatcher turn either MediaFailed (an item
-// without an absolute MediaSource, or NextItem = Fail; PlayState Stopped) or MediaOpened with
+// plays no ads. When it is loaded with a Playlist, is given one while loaded, or its Playlist gets
+// its first item while loaded and idle, it plays the first item on the UI thread: PlayState
+// Buffering; on the next dispatcher turn either MediaFailed (an item without an absolute
+// MediaSource, or NextItem = Fail; PlayState Stopped) or MediaOpened with
 // CurrentPlaylistItem.Duration = StandInDuration and PlayState Playing. PlaybackPosition then advances
 // from the item's StartPosition by 0.25 s every 0.25 s, raising TimelineChanged, until it reaches the
 // duration: PlayState Stopped, MediaEnded. Stop()/Dispose() end playback. A controller B press
@@ -14,6 +15,7 @@ namespace Microsoft.SilverlightMediaFramework.Core
 {
 	using System;
 	using System.Collections.ObjectModel;
+	using System.Collections.Specialized;
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Input;
@@ -98,7 +100,17 @@ namespace Microsoft.SilverlightMediaFramework.Core
 			}
 			set
 			{
+				if (this.playlist != null)
+				{
+					this.playlist.CollectionChanged -= this.OnPlaylistChanged;
+				}
+
 				this.playlist = value;
+				if (value != null)
+				{
+					value.CollectionChanged += this.OnPlaylistChanged;
+				}
+
 				if (this.isLoaded)
 				{
 					this.PlayFirstItem();
@@ -146,6 +158,14 @@ namespace Microsoft.SilverlightMediaFramework.Core
 		{
 			this.isLoaded = true;
 			if (this.CurrentPlaylistItem == null)
+			{
+				this.PlayFirstItem();
+			}
+		}
+
+		private void OnPlaylistChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (this.isLoaded && this.CurrentPlaylistItem == null)
 			{
 				this.PlayFirstItem();
 			}

@@ -1,7 +1,8 @@
 // Stand-in for the Silverlight runtime's System.Windows.Threading: the one UI thread.
 // Deployment.Current.Dispatcher owns a single background thread (started on first use) that runs
 // queued actions in order; BeginInvoke only queues. An action that throws is recorded in
-// Dispatcher.UnhandledExceptions and the thread goes on. DispatcherTimer ticks on that thread.
+// Dispatcher.UnhandledExceptions and the thread goes on. DispatcherTimer ticks on that thread, never
+// before its Interval has passed.
 // Host/test controls: Dispatcher.WaitUntilIdle(timeout) waits until the queue is empty and nothing
 // runs (true) or the timeout passes (false).
 namespace System.Windows.Threading
@@ -127,7 +128,9 @@ namespace System.Windows.Threading
 
 		private void Arm(int armedGeneration)
 		{
-			this.timer = new Timer(_ => Deployment.Current.Dispatcher.BeginInvoke(() => this.OnTick(armedGeneration)), null, this.Interval, Timeout.InfiniteTimeSpan);
+			// Never before the interval by the clock the app reads (DateTime.Now); the timer thread may be a little early.
+			DateTime due = DateTime.Now + this.Interval;
+			this.timer = new Timer(_ => { for (; DateTime.Now < due; Thread.Sleep(1)) { } Deployment.Current.Dispatcher.BeginInvoke(() => this.OnTick(armedGeneration)); }, null, this.Interval, Timeout.InfiniteTimeSpan);
 		}
 
 		private void OnTick(int armedGeneration)

@@ -56,7 +56,7 @@ namespace MIVEVEX.Xbox.UI.Player
 
         #endregion
 
-        private ObservableCollection<PlaylistItem> playlistItems;
+        private ObservableCollection<PlaylistItem> playlistItems = new ObservableCollection<PlaylistItem>();
 
         public ObservableCollection<PlaylistItem> PlaylistItems
         {
@@ -166,7 +166,7 @@ namespace MIVEVEX.Xbox.UI.Player
         {
             Program = (ProgramModel)Data;
                                                         //Moved to code because video binding was not updating  
-            var playlist = new ObservableCollection<PlaylistItem>();
+            var playlist = PlaylistItems;
             var pli = new PlaylistItem
                           {
                               MediaSource = Program.Video,

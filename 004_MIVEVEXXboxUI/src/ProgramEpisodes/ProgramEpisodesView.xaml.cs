@@ -127,6 +127,7 @@ namespace MIVEVEX.Xbox.UI.ProgramEpisodes
                     {
                         this.SeriesName = this.Episodes.First().SeriesName;
                     }
+                    CurrentVisualStateName = "ItemsAvailableState";
                 });
             
         }
