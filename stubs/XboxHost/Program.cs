@@ -5,7 +5,7 @@
 // current page, and prints what the screen would show: each page navigated to and, once settled, the
 // state of its view model and of the views inside it. It ends on end of input, "quit" or app exit.
 //
-//   XboxHost [gamertag ...] --server http://127.0.0.1:5080 [--launch "VIDEO|id"]
+//   XboxHost [gamertag ...] --server http://127.0.0.1:5080 [--launch "VIDEO/id"]
 namespace XboxHost
 {
 	using System;
