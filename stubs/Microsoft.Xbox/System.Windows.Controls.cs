@@ -5,6 +5,7 @@
 // when its NavigationCacheMode is Enabled), fills NavigationContext.QueryString from the query,
 // calls OnNavigatedFrom on the old page and OnNavigatedTo on the new one, sets Content, raises
 // Navigated, then Loaded down the new page's tree. The journal keeps the addresses for GoBack.
+// A new page's first button takes the focus, and A on a focused button runs its Command.
 // ContentControl instantiates its ContentTemplate for non-element Content (the template's root gets
 // the Content as DataContext); ItemsControl fills Items from ItemsSource (again on each collection
 // change) and wraps each non-element item in the container GetContainerForItemOverride gives (a
@@ -16,6 +17,7 @@ namespace System.Windows.Controls
 	using System.Collections.Generic;
 	using System.Collections.ObjectModel;
 	using System.Collections.Specialized;
+	using System.Linq;
 	using System.Windows.Input;
 	using System.Windows.Markup;
 	using System.Windows.Media;
@@ -121,6 +123,19 @@ namespace System.Windows.Controls
 
 	public class Button : ContentControl
 	{
+		public Button()
+		{
+			// A on a focused button presses it.
+			this.GamePadButtonDown += (sender, e) =>
+			{
+				if (e.Button == GamePadButton.A && this.Command != null)
+				{
+					this.Command.Execute(this.CommandParameter);
+					e.Handled = true;
+				}
+			};
+		}
+
 		public ICommand Command { get; set; }
 
 		public object CommandParameter { get; set; }
@@ -242,6 +257,34 @@ namespace System.Windows.Controls
 			}
 
 			page.RaiseLoaded();
+
+			// As on the console, a new page's first button takes the focus unless the page placed it.
+			if (!IsWithin(FocusManager.GetFocusedElement() as UIElement, page))
+			{
+				Button first = FirstButton(page);
+				if (first != null)
+				{
+					first.Focus();
+				}
+			}
+		}
+
+		private static bool IsWithin(UIElement element, UIElement root)
+		{
+			for (; element != null; element = element.VisualParent)
+			{
+				if (element == root)
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+		private static Button FirstButton(UIElement element)
+		{
+			return element as Button ?? element.VisualChildren.Select(FirstButton).FirstOrDefault(b => b != null);
 		}
 	}
 

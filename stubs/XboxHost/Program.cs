@@ -2,8 +2,8 @@
 // the gamers named on its command line, passes the init parameters (the settings that point the app at
 // the replacement server, and optional XboxLaunchData for a deep link), creates the app's App and
 // raises Startup, reads controller buttons (A, B, X, Y) from standard input as GamePadButtonDown on the
-// current page, and prints what the screen would show: each page navigated to and, once settled, the
-// state of its view model and of the views inside it. It ends on end of input, "quit" or app exit.
+// focused element of the current page (or the page), and prints what the screen would show: each page
+// navigated to and, once settled, the state of its view model and of the views inside it. It ends on end of input, "quit" or app exit.
 //
 //   XboxHost [gamertag ...] --server http://127.0.0.1:5080 [--launch "VIDEO/id"]
 namespace XboxHost
@@ -18,6 +18,7 @@ namespace XboxHost
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Input;
+	using System.Windows.Media;
 
 	using Microsoft.Xna.Framework;
 	using Microsoft.Xna.Framework.GamerServices;
@@ -60,7 +61,7 @@ namespace XboxHost
 				if (Enum.TryParse(line.Trim(), true, out button))
 				{
 					Console.WriteLine("> " + button);
-					OnUi(() => ((UIElement)((Frame)app.RootVisual).Content).RaiseGamePadButtonDown(button));
+					OnUi(() => Target().RaiseGamePadButtonDown(button));
 				}
 			}
 		}
@@ -98,6 +99,22 @@ namespace XboxHost
 				app.RaiseStartup(initParams);
 			});
 			return app;
+		}
+
+		/// <summary>
+		/// The focused element when it is on the page shown, else the page.
+		/// </summary>
+		private static UIElement Target()
+		{
+			var page = (UIElement)((Frame)app.RootVisual).Content;
+			for (var element = FocusManager.GetFocusedElement() as DependencyObject; element != null; element = VisualTreeHelper.GetParent(element))
+			{
+				if (element == page)
+				{
+					return (UIElement)FocusManager.GetFocusedElement();
+				}
+			}
+			return page;
 		}
 
 		public static void OnUi(Action action)
