@@ -151,23 +151,7 @@ namespace MIVEVEX.Xbox.Tests
 
 		#endregion
 
-		#region Job 42-44: legend and gamepad, sounds, voice
-
-		[Fact]
-		public void LegendLabelsAndGamepadButtonsFollowThePage()
-		{
-			var frame = StartHome().Frame;
-			XboxHost.Program.OnUi(() => Assert.Equal(new[] { "Select", "Exit", "", "Search" }, LegendTexts(frame)));
-
-			Press(GamePadButton.Y);
-			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView && LegendTexts(frame).SequenceEqual(new[] { "Select", "Back", "App home", "" })));
-			Press(GamePadButton.X);
-			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
-			Press(GamePadButton.Y);
-			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
-			Press(GamePadButton.B);
-			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView && LegendTexts(frame)[1] == "Exit"));
-		}
+		#region Job 43-44: sounds, voice (job 42: StartTests)
 
 		[Fact]
 		public void BackPressPlaysTheBackSound()
@@ -274,12 +258,6 @@ namespace MIVEVEX.Xbox.Tests
 			XboxHost.Program.OnUi(() => Messenger.Default.Send(new NavigateToErrorMessage(new ErrorData { Title = "t", Message = "m", ErrorOptionsProvided = options })));
 			Assert.True(AppStart.WaitFor(() => Page<ErrorPromptViewModel>().CurrentVisualStateName == state));
 		}
-
-		private static string[] LegendTexts(XboxApplicationFrame frame)
-		{
-			return new[] { Legend.GetAButtonText(frame), Legend.GetBButtonText(frame), Legend.GetXButtonText(frame), Legend.GetYButtonText(frame) };
-		}
-
 		#endregion
 	}
 }

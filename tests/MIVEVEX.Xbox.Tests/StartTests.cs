@@ -82,7 +82,8 @@ namespace MIVEVEX.Xbox.Tests
 				new[] { Legend.GetBButtonText(frame), Legend.GetXButtonText(frame), Legend.GetYButtonText(frame) });
 
 			AppStart.Press(GamePadButton.Y);
-			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
+			// Y does nothing on the search page, so it shows no label there.
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView && Legend.GetYButtonText(frame) == string.Empty));
 			AppStart.Press(GamePadButton.B);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is ProgramPivotView && AppStart.Page.ViewModel.Data == item.ProgramModel));
 			AppStart.Press(GamePadButton.X);
