@@ -1,7 +1,7 @@
 // Stand-in for the Xbox 360 SDK's Microsoft.Xbox.Controls: the shell frame and page, the controller
 // legend, the pivot and the continuous list (plain ItemsControls), and the voice bar (speech
 // commands). Nothing is drawn and nothing listens to a microphone.
-// Host/test controls: Legend.GetAButtonText(element) (and B, X, Y) read the texts set;
+// Host/test controls: Legend.GetBButtonText(element) (and X, Y) read the texts set;
 // VuiBar.Current.Recognize(phrase) acts as if the phrase was spoken: while recognition is started,
 // the command on the bar whose SemanticValue matches (the phrase itself, or the semantic value a
 // loaded grammar gives it) raises Executed and runs its TargetCommand on the UI thread.
@@ -50,11 +50,6 @@ namespace Microsoft.Xbox.Controls
 		public static void SetYButtonText(DependencyObject element, string value)
 		{
 			element.SetValue(YButtonTextProperty, value);
-		}
-
-		public static string GetAButtonText(DependencyObject element)
-		{
-			return (string)element.GetValue(AButtonTextProperty);
 		}
 
 		public static string GetBButtonText(DependencyObject element)

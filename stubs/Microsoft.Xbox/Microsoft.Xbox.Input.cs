@@ -2,8 +2,7 @@
 // controller-only console: no sensor connected, modality Gamepad, no
 // engaged user. Host/test controls (events are raised on the UI thread):
 //   Kinect.SetDeviceStatus(status) raises DeviceStatusChanged;
-//   Kinect.SetInputModality(modality, engagedUser) sets CurrentInputModality/EngagedUserInformation;
-//   Kinect.IdentifyUser(user) raises UserIdentificationUpdate.
+//   Kinect.SetInputModality(modality, engagedUser) sets CurrentInputModality/EngagedUserInformation.
 namespace Microsoft.Xbox.Input
 {
 	using System;
@@ -66,17 +65,6 @@ namespace Microsoft.Xbox.Input
 		{
 			CurrentInputModality = modality;
 			EngagedUserInformation = engagedUser;
-		}
-
-		public static void IdentifyUser(UserInformation user)
-		{
-			Deployment.Current.Dispatcher.BeginInvoke(() =>
-			{
-				if (UserIdentificationUpdate != null)
-				{
-					UserIdentificationUpdate(null, new KinectUserIdentificationUpdateEventArgs(user));
-				}
-			});
 		}
 	}
 }

@@ -1,20 +1,16 @@
 // Stand-in for the Xbox 360 SDK's Microsoft.Xbox.Media: the system sounds and the background music
 // player. The default back sound resolves (through Application.GetResourceStream) to a short
-// silent WAV. Host/test records: Sounds.GetButtonClickUri(element) (the click sound set);
-// MusicPlayer.IsPaused.
+// silent WAV.
 namespace Microsoft.Xbox.Media
 {
 	using System;
 	using System.Collections.Generic;
 	using System.IO;
-	using System.Runtime.CompilerServices;
 	using System.Windows;
 
 	public static class Sounds
 	{
 		private static readonly Uri defaultButtonBackUri = new Uri("/Microsoft.Xbox;component/Sounds/ButtonBack.wav", UriKind.Relative);
-
-		private static readonly ConditionalWeakTable<UIElement, object> buttonClickUris = new ConditionalWeakTable<UIElement, object>();
 
 		public static Uri DefaultButtonBackUri
 		{
@@ -23,13 +19,6 @@ namespace Microsoft.Xbox.Media
 
 		public static void SetButtonClickUri(UIElement element, Uri uri)
 		{
-			buttonClickUris.AddOrUpdate(element, uri);
-		}
-
-		public static Uri GetButtonClickUri(UIElement element)
-		{
-			object uri;
-			return buttonClickUris.TryGetValue(element, out uri) ? (Uri)uri : null;
 		}
 
 		internal static byte[] CreateSilentWave(int milliseconds)
@@ -62,16 +51,12 @@ namespace Microsoft.Xbox.Media
 
 	public static class MusicPlayer
 	{
-		public static bool IsPaused { get; private set; }
-
 		public static void Pause()
 		{
-			IsPaused = true;
 		}
 
 		public static void Resume()
 		{
-			IsPaused = false;
 		}
 	}
 }
