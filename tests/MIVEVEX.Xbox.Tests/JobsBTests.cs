@@ -292,7 +292,7 @@ namespace MIVEVEX.Xbox.Tests
 
 		#region Helpers
 
-		private const string StoredSettings = "{\"GamerTag\":\"Tester\",\"PromptedUserForUsageData\":true,\"NotifiedPresenceSharing\":true}";
+		private const string StoredSettings = StartTests.Settled;
 
 		private void StartAtHome()
 		{

@@ -49,7 +49,7 @@ namespace MIVEVEX.Xbox.Tests
 	/// </summary>
 	public class JobsCTests : IDisposable
 	{
-		private const string Stored = "{\"GamerTag\":\"Tester\",\"PromptedUserForUsageData\":true,\"NotifiedPresenceSharing\":true}";
+		private const string Stored = StartTests.Settled;
 
 		private static List<string> visited;
 

@@ -222,7 +222,7 @@ namespace MIVEVEX.Xbox.Tests
 
 		private static void StartStored(string launchData)
 		{
-			AppStart.Store("Tester", "{\"GamerTag\":\"Tester\",\"PromptedUserForUsageData\":true,\"NotifiedPresenceSharing\":true}");
+			AppStart.Store("Tester", StartTests.Settled);
 			AppStart.Start(launchData, "Tester");
 		}
 
