@@ -13,7 +13,8 @@
 //   Guide.IsVisible is set by the host while the guide is open;
 //   MessageBox.Shown lists opened boxes (title, text, buttons, index); MessageBox.AnswerCancelled;
 //   ContentRating.RatingLimit (default: no limit) decides CanAccess; ContentRating.ConfirmationAnswer
-//   (default true) is the parent's answer when restricted content asks for confirmation;
+//   (default true) is the parent's answer when restricted content asks for confirmation, and
+//   ContentRating.ConfirmationsShown counts those confirmations;
 //   VideoSharing.ConsentAnswer (default true) and VideoSharing.Requests;
 //   SocialNetworkLinkPost.Posts lists posted links; NuiGuide.ControllerRequiredShownCount and
 //   NuiGuide.TroubleshootingShownCount.
@@ -246,6 +247,8 @@ namespace Microsoft.Xna.Framework.GamerServices
 
 		public static bool ConfirmationAnswer { get; set; }
 
+		public static int ConfirmationsShown { get; private set; }
+
 		internal int Rating { get; private set; }
 
 		public static bool CanAccess(SignedInGamer[] gamers, ContentRating rating)
@@ -255,7 +258,13 @@ namespace Microsoft.Xna.Framework.GamerServices
 
 		public static void CanAccessAsync(SignedInGamer[] gamers, ContentAccessType accessType, ContentRating rating, object userState)
 		{
-			bool result = CanAccess(gamers, rating) || ConfirmationAnswer;
+			bool result = CanAccess(gamers, rating);
+			if (!result)
+			{
+				ConfirmationsShown++;
+				result = ConfirmationAnswer;
+			}
+
 			Deployment.Current.Dispatcher.BeginInvoke(() =>
 			{
 				if (AccessConfirmationCompleted != null)

@@ -5,7 +5,8 @@
 // when its NavigationCacheMode is Enabled), fills NavigationContext.QueryString from the query,
 // calls OnNavigatedFrom on the old page and OnNavigatedTo on the new one, sets Content, raises
 // Navigated, then Loaded down the new page's tree. The journal keeps the addresses for GoBack.
-// A new page's first button takes the focus, and A on a focused button runs its Command.
+// A new page's first button takes the focus, and A on a focused button runs its Command. Only a
+// Button is a focus stop (IsTabStop) unless a control sets it.
 // ContentControl instantiates its ContentTemplate for non-element Content (the template's root gets
 // the Content as DataContext); ItemsControl fills Items from ItemsSource (again on each collection
 // change) and wraps each non-element item in the container GetContainerForItemOverride gives (a
@@ -38,6 +39,8 @@ namespace System.Windows.Controls
 		}
 
 		public bool IsEnabled { get; set; }
+
+		public bool IsTabStop { get; set; }
 
 		public bool Focus()
 		{
@@ -125,6 +128,8 @@ namespace System.Windows.Controls
 	{
 		public Button()
 		{
+			this.IsTabStop = true;
+
 			// A on a focused button presses it.
 			this.GamePadButtonDown += (sender, e) =>
 			{

@@ -30,6 +30,11 @@ namespace System.Windows.Threading
 
 		public List<Exception> UnhandledExceptions { get; private set; }
 
+		public bool CheckAccess()
+		{
+			return Thread.CurrentThread == this.thread;
+		}
+
 		public void BeginInvoke(Action a)
 		{
 			lock (this.idleLock)

@@ -1,15 +1,17 @@
 // Stand-in for the Xbox 360 Silverlight runtime's System.Windows core types: the dependency-property
 // store, the element tree (UIElement/FrameworkElement with a plain parent/children tree, Loaded and
-// Unloaded, focus and GamePadButtonDown routed up the tree), Application and Deployment.
+// Unloaded, focus, GamePadButtonDown and TextInput routed up the tree), Application and Deployment.
 // Nothing is laid out or drawn. Host/test controls:
 //   Application.RaiseStartup(initParams) raises Startup; Application.IsShutDown / Exit tell that
 //   Shutdown() was called; setting RootVisual queues Loaded down the tree on the UI thread;
 //   UIElement.RaiseGamePadButtonDown(button) routes a controller press from that element up to the
-//   root until a handler sets Handled; FrameworkElement.RaiseLoaded()/RaiseUnloaded() raise the events
-//   down a tree (parent first), once per attach.
+//   root until a handler sets Handled; a D-pad press nobody handled moves the focus (FocusManager);
+//   UIElement.RaiseTextInput(text) routes typed text the same way; FrameworkElement.RaiseLoaded()/
+//   RaiseUnloaded() raise the events down a tree (parent first), once per attach.
 // Application.LoadComponent builds an element tree from XAML (see XamlLoader in System.Windows.Markup.cs);
-// the {Binding P} values it defers are set once, just before the element's Loaded (those on a view's own
-// root, from its own XAML, just after its Loaded handlers, once the view has set its DataContext).
+// a {Binding P} is first set just before the element's Loaded (one on a view's own root, from its own
+// XAML, just after its Loaded handlers, once the view has set its DataContext), and again whenever
+// its source raises PropertyChanged for a step of the path or the element's DataContext changes.
 // DataContext is inherited from the parent when not set.
 namespace System.Windows
 {
@@ -34,6 +36,8 @@ namespace System.Windows
 	{
 		private readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
 
+		private Dictionary<DependencyProperty, Action<object>> valueChangedHandlers;
+
 		public object GetValue(DependencyProperty dp)
 		{
 			object value;
@@ -53,6 +57,22 @@ namespace System.Windows
 			{
 				dp.Metadata.PropertyChangedCallback(this, new DependencyPropertyChangedEventArgs(value));
 			}
+
+			Action<object> handler;
+			if (!Equals(oldValue, value) && this.valueChangedHandlers != null && this.valueChangedHandlers.TryGetValue(dp, out handler))
+			{
+				handler(value);
+			}
+		}
+
+		/// <summary>
+		/// Calls the handler with each new value of the property (a TwoWay binding hands it back).
+		/// </summary>
+		internal void AddValueChangedHandler(DependencyProperty dp, Action<object> handler)
+		{
+			this.valueChangedHandlers = this.valueChangedHandlers ?? new Dictionary<DependencyProperty, Action<object>>();
+			Action<object> existing;
+			this.valueChangedHandlers[dp] = this.valueChangedHandlers.TryGetValue(dp, out existing) ? existing + handler : handler;
 		}
 	}
 
@@ -173,6 +193,8 @@ namespace System.Windows
 
 		public event EventHandler<GamePadButtonEventArgs> GamePadButtonDown;
 
+		public event TextCompositionEventHandler TextInput;
+
 		public void InvalidateMeasure()
 		{
 		}
@@ -196,6 +218,25 @@ namespace System.Windows
 				}
 			}
 
+			if (!args.Handled && button >= GamePadButton.DPadUp && button <= GamePadButton.DPadRight)
+			{
+				FocusManager.MoveFocus(this, button == GamePadButton.DPadDown || button == GamePadButton.DPadRight);
+			}
+
+			return args.Handled;
+		}
+
+		public bool RaiseTextInput(string text)
+		{
+			var args = new TextCompositionEventArgs(text);
+			for (UIElement element = this; element != null && !args.Handled; element = element.VisualParent)
+			{
+				if (element.TextInput != null)
+				{
+					element.TextInput(element, args);
+				}
+			}
+
 			return args.Handled;
 		}
 
@@ -216,6 +257,12 @@ namespace System.Windows
 		{
 			child.VisualParent = this;
 			this.VisualChildren.Add(child);
+			FrameworkElement element = child as FrameworkElement;
+			if (element != null && element.OwnDataContext == null)
+			{
+				element.OnDataContextChanged();
+			}
+
 			if (this.IsLoaded && !this.DeferChildLoaded)
 			{
 				child.RaiseLoaded();
@@ -295,8 +342,18 @@ namespace System.Windows
 			}
 			set
 			{
+				object old = this.DataContext;
 				this.dataContext = value;
+				if (!ReferenceEquals(old, this.DataContext))
+				{
+					this.OnDataContextChanged();
+				}
 			}
+		}
+
+		internal object OwnDataContext
+		{
+			get { return this.dataContext; }
 		}
 
 		public ResourceDictionary Resources { get; set; }
@@ -321,6 +378,8 @@ namespace System.Windows
 		public event RoutedEventHandler Loaded;
 
 		public event RoutedEventHandler Unloaded;
+
+		internal event Action DataContextChanged;
 
 		public object FindName(string name)
 		{
@@ -363,6 +422,22 @@ namespace System.Windows
 			if (loaded)
 			{
 				RunOnce(ref this.BindingsAfterLoaded);
+			}
+		}
+
+		/// <summary>
+		/// Tells this element's bindings, and those of the children that inherit its DataContext.
+		/// </summary>
+		internal void OnDataContextChanged()
+		{
+			if (this.DataContextChanged != null)
+			{
+				this.DataContextChanged();
+			}
+
+			foreach (FrameworkElement child in this.VisualChildren.OfType<FrameworkElement>().Where(c => c.dataContext == null).ToArray())
+			{
+				child.OnDataContextChanged();
 			}
 		}
 

@@ -1,9 +1,16 @@
 // Stand-in for the console's part in starting the app, and no more: it runs the UI thread, signs in
 // the gamers named on its command line, passes the init parameters (the settings that point the app at
 // the replacement server, and optional XboxLaunchData for a deep link), creates the app's App and
-// raises Startup, reads controller buttons (A, B, X, Y) from standard input as GamePadButtonDown on the
-// focused element of the current page (or the page), and prints what the screen would show: each page
-// navigated to and, once settled, the state of its view model and of the views inside it. It ends on end of input, "quit" or app exit.
+// raises Startup, reads the console's inputs from standard input, one a line:
+//   A, B, X, Y, Search, Up, Down, Left, Right   a controller press on the focused element of the page
+//                                              shown (or the page)
+//   type <text>                                 the console's keyboard types the text there
+//   signin <gamertag>, signout <gamertag>       a gamer signs in or out
+//   say <phrase>                                a voice command
+//   kinect on|off                               the Kinect sensor is connected or not
+// and prints what the screen would show: each page navigated to and, once settled, the state of its
+// view model and of the views inside it, the focus when it moved, and each of the console's guide
+// screens the app opened. It ends on end of input, "quit" or app exit.
 //
 //   XboxHost [gamertag ...] --server http://127.0.0.1:5080 [--launch "VIDEO/id"]
 namespace XboxHost
@@ -20,6 +27,8 @@ namespace XboxHost
 	using System.Windows.Input;
 	using System.Windows.Media;
 
+	using Microsoft.Xbox.Controls;
+	using Microsoft.Xbox.Input;
 	using Microsoft.Xna.Framework;
 	using Microsoft.Xna.Framework.GamerServices;
 
@@ -44,9 +53,19 @@ namespace XboxHost
 			((Frame)app.RootVisual).Navigated += (s, e) => Console.WriteLine("navigated: " + e.Content.GetType().Name);
 
 			string last = null;
+			object focus = null;
 			while (true)
 			{
 				last = PrintWhenSettled(last);
+				PrintGuide();
+				OnUi(() =>
+				{
+					if (FocusManager.GetFocusedElement() != focus)
+					{
+						focus = FocusManager.GetFocusedElement();
+						Console.WriteLine("focus: " + FocusName(focus));
+					}
+				});
 				if (app.IsShutDown)
 				{
 					Console.WriteLine("app exited");
@@ -57,13 +76,80 @@ namespace XboxHost
 				{
 					return 0;
 				}
+				line = line.Trim();
+				Console.WriteLine("> " + line);
+				string word = line.Split(' ')[0].ToLowerInvariant(), rest = line.Substring(word.Length).Trim();
 				GamePadButton button;
-				if (Enum.TryParse(line.Trim(), true, out button))
+				if (Enum.TryParse(line, true, out button) || Enum.TryParse("DPad" + line, true, out button))
 				{
-					Console.WriteLine("> " + button);
 					OnUi(() => Target().RaiseGamePadButtonDown(button));
 				}
+				else if (word == "type")
+				{
+					OnUi(() => Target().RaiseTextInput(rest));
+				}
+				else if (word == "signin")
+				{
+					OnUi(() => SignedInGamer.SignIn(rest, (PlayerIndex)Enumerable.Range(0, 4).First(i => Gamer.SignedInGamers.All(g => (int)g.PlayerIndex != i)), true));
+				}
+				else if (word == "signout")
+				{
+					OnUi(() => SignedInGamer.SignOut(Gamer.SignedInGamers.First(g => g.Gamertag == rest)));
+				}
+				else if (word == "say")
+				{
+					OnUi(() =>
+					{
+						if (!VuiBar.Current.Recognize(rest))
+						{
+							Console.WriteLine("voice: not recognized");
+						}
+					});
+				}
+				else if (word == "kinect")
+				{
+					Kinect.SetDeviceStatus(rest == "on" ? KinectDeviceStatus.Connected : KinectDeviceStatus.NotConnected);
+				}
 			}
+		}
+
+		private static int signIns, upSells, messageBoxes, sharing, posts, confirmations, controllerRequired, troubleshooting;
+
+		/// <summary>
+		/// One line for each of the console's guide screens the app opened since the last call.
+		/// </summary>
+		private static void PrintGuide()
+		{
+			for (; signIns < SignedInGamer.SignInRequests.Count; signIns++)
+				Console.WriteLine("guide: sign-in");
+			for (; upSells < SignedInGamer.UpSellRequests.Count; upSells++)
+				Console.WriteLine("guide: upsell (Gold membership) for " + SignedInGamer.UpSellRequests[upSells]);
+			for (; messageBoxes < MessageBox.Shown.Count; messageBoxes++)
+			{
+				var box = MessageBox.Shown[messageBoxes];
+				Console.WriteLine("guide: message box \"" + box.Title + "\" [" + string.Join(", ", box.Buttons ?? new string[0]) + "] answered " + (MessageBox.AnswerCancelled ? "cancel" : (box.Buttons ?? new[] { "OK" }).FirstOrDefault()));
+			}
+			for (; sharing < VideoSharing.Requests.Count; sharing++)
+				Console.WriteLine("guide: sharing consent for " + VideoSharing.Requests[sharing] + " answered " + (VideoSharing.ConsentAnswer ? "yes" : "no"));
+			for (; posts < SocialNetworkLinkPost.Posts.Count; posts++)
+				Console.WriteLine("guide: link post " + SocialNetworkLinkPost.Posts[posts].TitleUri + " by " + SocialNetworkLinkPost.Posts[posts].PostedBy.Gamertag);
+			for (; confirmations < ContentRating.ConfirmationsShown; confirmations++)
+				Console.WriteLine("guide: parental confirmation answered " + (ContentRating.ConfirmationAnswer ? "allow" : "deny"));
+			for (; controllerRequired < NuiGuide.ControllerRequiredShownCount; controllerRequired++)
+				Console.WriteLine("guide: Kinect controller required");
+			for (; troubleshooting < NuiGuide.TroubleshootingShownCount; troubleshooting++)
+				Console.WriteLine("guide: Kinect troubleshooting");
+		}
+
+		/// <summary>
+		/// What the focused element shows: a button's text or its item's title, else its name or kind.
+		/// </summary>
+		private static string FocusName(object focused)
+		{
+			var element = focused as FrameworkElement;
+			var button = focused as Button;
+			string text = button == null ? null : button.Content as string ?? VisualTreeQueryHelper.FindChildrenOfType<TextBlock>(button).Select(t => t.Text).FirstOrDefault(t => !string.IsNullOrEmpty(t));
+			return element == null ? "nothing" : !string.IsNullOrEmpty(text) ? text : element.Name ?? element.GetType().Name;
 		}
 
 		/// <summary>

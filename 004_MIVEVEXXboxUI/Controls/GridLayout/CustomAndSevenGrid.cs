@@ -11,6 +11,7 @@ namespace MIVEVEX.Xbox.Controls.GridLayout
     {
         public CustomAndSevenGrid()
         {
+            this.IsTabStop = true;
             this.GamePadButtonDown += this.OnGamePadButtonDown;
         }
 

@@ -11,6 +11,7 @@ namespace MIVEVEX.Xbox.Controls.MasterPage
     {
         public TopBar()
         {
+            this.IsTabStop = true;
             this.GamePadButtonDown += this.OnGamePadButtonDown;
         }
 
