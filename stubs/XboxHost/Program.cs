@@ -34,6 +34,7 @@ namespace XboxHost
 
 	using MIVEVEX.Xbox.Common.Helpers;
 	using MIVEVEX.Xbox.UI;
+	using MIVEVEX.Xbox.UI.SharedItemViews;
 
 	public static class Program
 	{
@@ -240,7 +241,8 @@ namespace XboxHost
 				return string.Empty;
 			}
 			var text = new StringBuilder("page " + page.GetType().Name + Describe(page.ViewModel, "  "));
-			foreach (var view in VisualTreeQueryHelper.FindChildrenOfType<CoreView>(page))
+			// Item views show in their list's count and titles.
+			foreach (var view in VisualTreeQueryHelper.FindChildrenOfType<CoreView>(page).Where(v => !(v.ViewModel is SharedItemViewModel)))
 			{
 				text.Append("  view " + view.GetType().Name + Describe(view.ViewModel, "    "));
 			}

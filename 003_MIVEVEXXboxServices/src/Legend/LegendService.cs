@@ -70,17 +70,10 @@ namespace MIVEVEX.Xbox.Services.Legend
             RootVisual.GamePadButtonDown += GamePadButtonDown;
         }
 
-        /// <summary>
-        /// A runs the same action as B, so pressing A here also navigates back.
-        /// </summary>
         private void GamePadButtonDown(object sender, System.Windows.Input.GamePadButtonEventArgs e)
         {
             switch (e.Button)
             {
-                case System.Windows.Input.GamePadButton.A:
-                    if (gamePadActionB != null)
-                        gamePadActionB();
-                    break;
                 case System.Windows.Input.GamePadButton.B:
                     if (gamePadActionB != null)
                         gamePadActionB();
