@@ -191,7 +191,7 @@ namespace XboxHost
 		/// <summary>
 		/// The focused element when it is on the page shown, else the page.
 		/// </summary>
-		private static UIElement Target()
+		public static UIElement Target()
 		{
 			var page = (UIElement)((Frame)app.RootVisual).Content;
 			for (var element = FocusManager.GetFocusedElement() as DependencyObject; element != null; element = VisualTreeHelper.GetParent(element))

@@ -59,11 +59,26 @@ namespace MIVEVEX.Xbox.Tests
 		}
 
 		/// <summary>
-		/// Presses a controller button on the page shown, as the host does.
+		/// Presses a controller button on the focused element of the page shown (or the page), as the
+		/// host does.
 		/// </summary>
 		public static void Press(GamePadButton button)
 		{
-			Program.OnUi(() => Page.RaiseGamePadButtonDown(button));
+			Program.OnUi(() => Program.Target().RaiseGamePadButtonDown(button));
+		}
+
+		/// <summary>
+		/// Moves the focus to the button found once it is there, and presses A on it.
+		/// </summary>
+		public static void PressButton(Func<Button> find)
+		{
+			Button button = null;
+			if (!WaitFor(() => (button = find()) != null))
+			{
+				throw new InvalidOperationException("No such button on " + Page);
+			}
+			Program.OnUi(() => button.Focus());
+			Press(GamePadButton.A);
 		}
 
 		private static void End()

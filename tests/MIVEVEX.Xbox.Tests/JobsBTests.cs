@@ -10,6 +10,7 @@ namespace MIVEVEX.Xbox.Tests
 	using Microsoft.Xna.Framework.GamerServices;
 
 	using MIVEVEX.Xbox.Common.Helpers;
+	using MIVEVEX.Xbox.Controls.MasterPage;
 	using MIVEVEX.Xbox.Models;
 	using MIVEVEX.Xbox.Services.Messages;
 	using MIVEVEX.Xbox.Services.Navigation;
@@ -86,6 +87,9 @@ namespace MIVEVEX.Xbox.Tests
 				Assert.Equal("v-halo4-review", Ids(lists[1].Videos));
 				Assert.Equal("v-gears-guide,v-mass-guide", Ids(lists[2].Videos));
 			});
+			Assert.True(AppStart.WaitFor(() => VisualTreeQueryHelper.FindChildrenOfType<ProgramsView>(AppStart.Page)
+				.Select(v => string.Join(",", VisualTreeQueryHelper.FindChildrenOfType<ProgramGridLayoutItemView>(v).Select(t => Model((CoreViewModel)t.ViewModel).Id)))
+				.SequenceEqual(new[] { "v-halo4-trailer,v-fable-preview,v-hls-clip", "v-halo4-review", "v-gears-guide,v-mass-guide" })));
 		}
 
 		[Fact]
@@ -185,11 +189,12 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.Equal("Results for \"halo\"", search.Title);
 			Assert.Contains(search.SearchItems, i => Model(i).Id == "v-halo4-trailer");
 
-			Type(search, "nothing-matches");
+			Type(search, "-nothing-matches");
 			Assert.True(AppStart.WaitFor(() => search.CurrentVisualStateName == SearchViewModel.MissingItemsStateName));
+			Assert.Equal("halo-nothing-matches", search.SearchQuery);
 			Assert.Empty(search.SearchItems);
 
-			Type(search, string.Empty);
+			Program.OnUi(() => search.SearchQuery = string.Empty);
 			Assert.Null(search.SearchItems);
 			Assert.False(search.IsThrottleActive);
 		}
@@ -210,7 +215,7 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.True(AppStart.WaitFor(() => history.SearchHistoryItemViewModels.Count == 7));
 			Assert.Equal(queries.Reverse().Take(7), history.SearchHistoryItemViewModels.Select(h => h.SearchQuery));
 
-			Press(history.SearchHistoryItemViewModels[1].DisplaySearchCommand);
+			AppStart.PressButton(() => VisualTreeQueryHelper.FindChildrenOfType<Button>(AppStart.Page).FirstOrDefault(b => Equals(b.Content, "gears")));
 
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is UI.Search.SearchView
 				&& ((SearchViewModel)AppStart.Page.ViewModel).CurrentVisualStateName == SearchViewModel.ItemsAvailableStateName));
@@ -223,15 +228,14 @@ namespace MIVEVEX.Xbox.Tests
 		public void Job20TilesOpenAProgramASeriesOrPlayDirectly()
 		{
 			this.StartAtHome();
-			var previews = OnUi(() => (ProgramsViewModel)VisualTreeQueryHelper.FindChildrenOfType<ProgramsView>(AppStart.Page).First().ViewModel);
 
-			Press(((ProgramItemViewModel)previews.ProgramItemViewModels.First()).NavigateToProgramInfoCommand);
+			PressTile<ProgramsView>(0);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is ProgramPivotView));
 			Assert.Equal("v-halo4-trailer", ((ProgramPivotViewModel)Page().ViewModel).Program.Id);
 
 			Program.OnUi(() => AppStart.Page.RaiseGamePadButtonDown(GamePadButton.B));
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
-			Press(((SeriesItemViewModel)ViewModel<SeriesView, SeriesViewModel>().SeriesItemViewModels.ElementAt(1)).NavigateToSeriesOverviewCommand);
+			PressTile<SeriesView>(1);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is SeriesPivotView));
 			Assert.Equal("Halo Diaries", ((SeriesPivotViewModel)Page().ViewModel).SeriesModel.Title);
 
@@ -240,7 +244,7 @@ namespace MIVEVEX.Xbox.Tests
 			this.OpenLiveFromHome();
 			var past = ViewModel<PastEventsView, PastEventsViewModel>();
 			Assert.True(AppStart.WaitFor(() => past.ItemViewModels != null));
-			Press(((ProgramItemViewModel)past.ItemViewModels[0]).NavigateToProgramInfoCommand);
+			PressTile<PastEventsView>(0);
 			Assert.True(AppStart.WaitFor(() => this.shown.Contains(typeof(PlayerView))));
 			Assert.DoesNotContain(typeof(ProgramPivotView), this.shown.SkipWhile(t => t != typeof(LivePivotView)));
 		}
@@ -249,9 +253,7 @@ namespace MIVEVEX.Xbox.Tests
 		public void Job21MoreOpensTheFullListAndFiltersAndSortsIt()
 		{
 			this.StartAtHome();
-			var previews = OnUi(() => (ProgramsViewModel)VisualTreeQueryHelper.FindChildrenOfType<ProgramsView>(AppStart.Page).First().ViewModel);
-
-			Press(previews.OpenMoreCommand);
+			AppStart.PressButton(() => VisualTreeQueryHelper.FindChildrenOfType<Button>(VisualTreeQueryHelper.FindChildrenOfType<ProgramsView>(AppStart.Page).First()).Single(b => Equals(b.Content, "more")));
 
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is MoreOverflowView));
 			var more = (MoreOverflowViewModel)Page().ViewModel;
@@ -271,9 +273,9 @@ namespace MIVEVEX.Xbox.Tests
 			more = (MoreOverflowViewModel)Page().ViewModel;
 			Assert.Equal("e-hd-3,e-hd-2,e-hd-1", Ids(more.ListData.Select(Model)));
 
-			this.Choose(more.SortCommand, "A to Z");
+			this.Choose("sort", "A to Z");
 			Assert.True(AppStart.WaitFor(() => Ids(more.ListData.Select(Model)) == "e-hd-1,e-hd-3,e-hd-2"));
-			this.Choose(more.FilterCommand, "Series only");
+			this.Choose("filter", "Series only");
 			Assert.True(AppStart.WaitFor(() => more.ListData.Count == 0 && more.PageSubtitle == "0 items"));
 		}
 
@@ -329,23 +331,38 @@ namespace MIVEVEX.Xbox.Tests
 		}
 
 		/// <summary>
-		/// Sets the query as the keyboard's text binding would.
+		/// The console's keyboard types the text into the page's keyboard.
 		/// </summary>
-		private static void Type(SearchViewModel search, string query)
+		private static void Type(SearchViewModel search, string text)
 		{
-			Program.OnUi(() => search.SearchQuery = query);
+			Program.OnUi(() => VisualTreeQueryHelper.FindChildrenOfType<RuneKeyboard>(AppStart.Page).Single().RaiseTextInput(text));
 		}
 
 		/// <summary>
-		/// Runs the command that opens the option page, then presses the option given there.
+		/// Moves to the button of the list's index-th tile, and presses A.
 		/// </summary>
-		private void Choose(ICommand openOptions, string option)
+		private static void PressTile<TView>(int index) where TView : CoreView
+		{
+			AppStart.PressButton(() => VisualTreeQueryHelper.FindChildrenOfType<Button>(VisualTreeQueryHelper.FindChildrenOfType<TView>(AppStart.Page).First())
+				.Where(b => b.DataContext is SharedItemViewModel).ElementAtOrDefault(index));
+		}
+
+		/// <summary>
+		/// Presses the button that opens the option page, then moves down from the first option to the
+		/// one given there and presses A.
+		/// </summary>
+		private void Choose(string button, string option)
 		{
 			var page = Page();
-			Press(openOptions);
+			AppStart.PressButton(() => VisualTreeQueryHelper.FindChildrenOfType<Button>(AppStart.Page).Single(b => Equals(b.Content, button)));
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is OptionSelectorView));
-			Assert.Contains(option, ((OptionSelectorData)AppStart.Page.ViewModel.Data).Options);
-			Press(((OptionSelectorViewModel)Page().ViewModel).OptionButtonClicked, option);
+			var options = ((OptionSelectorData)AppStart.Page.ViewModel.Data).Options;
+			Assert.Contains(option, options);
+			for (int i = options.IndexOf(option); i > 0; i--)
+			{
+				AppStart.Press(GamePadButton.DPadDown);
+			}
+			AppStart.Press(GamePadButton.A);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page == page));
 		}
 

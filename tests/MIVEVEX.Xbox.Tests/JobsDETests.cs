@@ -83,8 +83,11 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.True(AppStart.WaitFor(() => (options = Page<OptionSelectorViewModel>()).CurrentVisualStateName == "TwoOptionsState"
 				&& options.OptionTitle == "Closed captions" && options.OptionOneItem == "Off" && options.OptionTwoItem == "en-US"));
 
-			XboxHost.Program.OnUi(() => options.OptionButtonClicked.Execute("en-US"));
-			Assert.True(AppStart.WaitFor(() => Page<PlaybackSettingsViewModel>().ClosedCaptionLanguage == "en-US"));
+			// The second option, as the D-pad and A choose it; the page's button then shows it.
+			Press(GamePadButton.DPadDown);
+			Press(GamePadButton.A);
+			Assert.True(AppStart.WaitFor(() => Page<PlaybackSettingsViewModel>().ClosedCaptionLanguage == "en-US"
+				&& (string)VisualTreeQueryHelper.FindChildrenOfType<System.Windows.Controls.Button>(AppStart.Page).Single().Content == "en-US"));
 			Assert.Equal("en-US", IoC.Get<PlayerViewModel>().ClosedCaptionManifestLanguage);
 		}
 
@@ -250,7 +253,7 @@ namespace MIVEVEX.Xbox.Tests
 
 		private static void Press(GamePadButton button)
 		{
-			XboxHost.Program.OnUi(() => AppStart.Page.RaiseGamePadButtonDown(button));
+			AppStart.Press(button);
 		}
 
 		private static void ShowError(ErrorOptions options, string state)

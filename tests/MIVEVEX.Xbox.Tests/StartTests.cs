@@ -89,6 +89,10 @@ namespace MIVEVEX.Xbox.Tests
 			AppStart.Press(GamePadButton.X);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView && AppStart.Page.ViewModel.Data == null));
 			Assert.Equal(Localization.GetByLocalizationKey("LegendExit"), Legend.GetBButtonText(frame));
+			// The legend gives A no action: A that no button takes does nothing.
+			Program.OnUi(() => AppStart.Page.RaiseGamePadButtonDown(GamePadButton.A));
+			Assert.True(Deployment.Current.Dispatcher.WaitUntilIdle(TimeSpan.FromSeconds(10)));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
 			AppStart.Press(GamePadButton.B);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is ConfirmExitView));
 		}
