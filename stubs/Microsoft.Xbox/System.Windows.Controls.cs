@@ -5,7 +5,8 @@
 // when its NavigationCacheMode is Enabled), fills NavigationContext.QueryString from the query,
 // calls OnNavigatedFrom on the old page and OnNavigatedTo on the new one, sets Content, raises
 // Navigated, then Loaded down the new page's tree. The journal keeps the addresses for GoBack.
-// A new page's first button takes the focus, and A on a focused button runs its Command. Only a
+// A new page's first button takes the focus, and A on a focused button runs its Command (given its
+// CommandParameter, else the press's InputModalityRoutedEventArgs). Only a
 // Button is a focus stop (IsTabStop) unless a control sets it.
 // ContentControl instantiates its ContentTemplate for non-element Content (the template's root gets
 // the Content as DataContext); ItemsControl fills Items from ItemsSource (again on each collection
@@ -130,12 +131,13 @@ namespace System.Windows.Controls
 		{
 			this.IsTabStop = true;
 
-			// A on a focused button presses it.
+			// A on a focused button presses it; with no CommandParameter the command gets the press's
+			// input-modality arguments (the controller of player one).
 			this.GamePadButtonDown += (sender, e) =>
 			{
 				if (e.Button == GamePadButton.A && this.Command != null)
 				{
-					this.Command.Execute(this.CommandParameter);
+					this.Command.Execute(this.CommandParameter ?? new InputModalityRoutedEventArgs(InputModality.Gamepad, new UserInformation(0, 0)));
 					e.Handled = true;
 				}
 			};

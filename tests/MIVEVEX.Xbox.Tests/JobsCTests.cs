@@ -378,7 +378,8 @@ namespace MIVEVEX.Xbox.Tests
 			OpenProgram("trailer", "v-halo4-trailer");
 			Until(() => Vm<ProgramOverviewView, ProgramOverviewViewModel>().Program != null);
 
-			Host.OnUi(() => Vm<ProgramOverviewView, ProgramOverviewViewModel>().ShareCommand.Execute(new InputModalityRoutedEventArgs(InputModality.Gamepad, new UserInformation(0, 0))));
+			// Player one's controller presses the overview's share button.
+			AppStart.PressButton(() => VisualTreeQueryHelper.FindChildrenOfType<Button>(AppStart.Page).FirstOrDefault(b => b.Name == "Broadcast"));
 			Until(() => SocialNetworkLinkPost.Posts.Count == posts + 1);
 			var post = SocialNetworkLinkPost.Posts.Last();
 			Assert.Equal("Halo 4 E3 Trailer", post.Title);
