@@ -7,7 +7,8 @@
 //   type <text>                                 the console's keyboard types the text there
 //   signin <gamertag>, signout <gamertag>       a gamer signs in or out
 //   say <phrase>                                a voice command
-//   kinect on|off                               the Kinect sensor is connected or not
+//   kinect on|off                               the Kinect sensor is connected (tracking player one)
+//                                              or not
 // and prints what the screen would show: each page navigated to and, once settled, the state of its
 // view model and of the views inside it, the focus when it moved, and each of the console's guide
 // screens the app opened. It ends on end of input, "quit" or app exit.
@@ -109,6 +110,8 @@ namespace XboxHost
 				}
 				else if (word == "kinect")
 				{
+					// A connected sensor tracks player one, who still holds the controller.
+					Kinect.SetInputModality(Microsoft.Xbox.Input.InputModality.Gamepad, rest == "on" ? new UserInformation(1, 0) : null);
 					Kinect.SetDeviceStatus(rest == "on" ? KinectDeviceStatus.Connected : KinectDeviceStatus.NotConnected);
 				}
 			}
