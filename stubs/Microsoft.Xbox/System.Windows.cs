@@ -66,13 +66,12 @@ namespace System.Windows
 		}
 
 		/// <summary>
-		/// Calls the handler with each new value of the property (a TwoWay binding hands it back).
+		/// Calls the handler with each new value of the property (its TwoWay binding hands it back).
 		/// </summary>
 		internal void AddValueChangedHandler(DependencyProperty dp, Action<object> handler)
 		{
 			this.valueChangedHandlers = this.valueChangedHandlers ?? new Dictionary<DependencyProperty, Action<object>>();
-			Action<object> existing;
-			this.valueChangedHandlers[dp] = this.valueChangedHandlers.TryGetValue(dp, out existing) ? existing + handler : handler;
+			this.valueChangedHandlers[dp] = handler;
 		}
 	}
 

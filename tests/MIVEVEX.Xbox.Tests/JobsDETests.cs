@@ -84,8 +84,8 @@ namespace MIVEVEX.Xbox.Tests
 				&& options.OptionTitle == "Closed captions" && options.OptionOneItem == "Off" && options.OptionTwoItem == "en-US"));
 
 			// The second option, as the D-pad and A choose it; the page's button then shows it.
-			Press(GamePadButton.DPadDown);
-			Press(GamePadButton.A);
+			AppStart.Press(GamePadButton.DPadDown);
+			AppStart.Press(GamePadButton.A);
 			Assert.True(AppStart.WaitFor(() => Page<PlaybackSettingsViewModel>().ClosedCaptionLanguage == "en-US"
 				&& (string)VisualTreeQueryHelper.FindChildrenOfType<System.Windows.Controls.Button>(AppStart.Page).Single().Content == "en-US"));
 			Assert.Equal("en-US", IoC.Get<PlayerViewModel>().ClosedCaptionManifestLanguage);
@@ -110,12 +110,12 @@ namespace MIVEVEX.Xbox.Tests
 		public void BackOnHomeAsksToConfirmExitCancelReturnsAndConfirmExits()
 		{
 			var app = StartHome().App;
-			Press(GamePadButton.B);
+			AppStart.Press(GamePadButton.B);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is ConfirmExitView));
 			XboxHost.Program.OnUi(() => Page<ConfirmExitViewModel>().CancelCommand.Execute(null));
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
 
-			Press(GamePadButton.B);
+			AppStart.Press(GamePadButton.B);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is ConfirmExitView));
 			XboxHost.Program.OnUi(() => Page<ConfirmExitViewModel>().ContinueCommand.Execute(null));
 			Assert.True(AppStart.WaitFor(() => app.IsShutDown));
@@ -134,7 +134,7 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
 
 			ShowError(ErrorOptions.ExitApplication, "ExitOnly");
-			Press(GamePadButton.B);
+			AppStart.Press(GamePadButton.B);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is ConfirmExitView));
 		}
 
@@ -160,10 +160,10 @@ namespace MIVEVEX.Xbox.Tests
 		public void BackPressPlaysTheBackSound()
 		{
 			StartHome();
-			Press(GamePadButton.Y);
+			AppStart.Press(GamePadButton.Y);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
 			int played = SoundEffect.PlayCount;
-			Press(GamePadButton.B);
+			AppStart.Press(GamePadButton.B);
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
 			Assert.Equal(played + 1, SoundEffect.PlayCount);
 		}
@@ -249,11 +249,6 @@ namespace MIVEVEX.Xbox.Tests
 		private static TViewModel Page<TViewModel>() where TViewModel : CoreViewModel
 		{
 			return (TViewModel)AppStart.Page.ViewModel;
-		}
-
-		private static void Press(GamePadButton button)
-		{
-			AppStart.Press(button);
 		}
 
 		private static void ShowError(ErrorOptions options, string state)
