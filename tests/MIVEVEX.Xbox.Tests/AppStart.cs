@@ -9,9 +9,12 @@ namespace MIVEVEX.Xbox.Tests
 
 	using GalaSoft.MvvmLight.Messaging;
 
+	using Microsoft.SilverlightMediaFramework.Core;
+
 	using Microsoft.Xna.Framework.GamerServices;
 	using Microsoft.Xna.Framework.Storage;
 
+	using MIVEVEX.Xbox.Common.Helpers;
 	using MIVEVEX.Xbox.Common.InversionOfControl;
 	using MIVEVEX.Xbox.UI;
 
@@ -78,6 +81,8 @@ namespace MIVEVEX.Xbox.Tests
 				throw new InvalidOperationException("No such button on " + Page);
 			}
 			Program.OnUi(() => button.Focus());
+			// A collection may come at any moment; a command held only weakly is then gone.
+			GC.Collect();
 			Press(GamePadButton.A);
 		}
 
@@ -85,6 +90,8 @@ namespace MIVEVEX.Xbox.Tests
 		{
 			if (app != null)
 			{
+				// A player left playing would end into the next test's app (the messenger is shared).
+				Program.OnUi(() => VisualTreeQueryHelper.FindChildrenOfType<SMFPlayer>(Page).ToList().ForEach(p => p.Stop()));
 				Program.OnUi(() => app.Shutdown());
 				app = null;
 			}

@@ -245,8 +245,7 @@ namespace MIVEVEX.Xbox.Tests
 			var past = ViewModel<PastEventsView, PastEventsViewModel>();
 			Assert.True(AppStart.WaitFor(() => past.ItemViewModels != null));
 			PressTile<PastEventsView>(0);
-			Assert.True(AppStart.WaitFor(() => this.shown.Contains(typeof(PlayerView))));
-			Assert.DoesNotContain(typeof(ProgramPivotView), this.shown.SkipWhile(t => t != typeof(LivePivotView)));
+			Assert.True(AppStart.WaitFor(() => this.shown.Contains(typeof(PlayerView)) && !this.shown.SkipWhile(t => t != typeof(LivePivotView)).Contains(typeof(ProgramPivotView))));
 		}
 
 		[Fact]

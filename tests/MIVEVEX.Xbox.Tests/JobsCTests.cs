@@ -60,8 +60,6 @@ namespace MIVEVEX.Xbox.Tests
 
 		public void Dispose()
 		{
-			// A player left playing would end into the next test's app.
-			Host.OnUi(() => VisualTreeQueryHelper.FindChildrenOfType<SMFPlayer>(AppStart.Page).ToList().ForEach(p => p.Stop()));
 			SMFPlayer.StandInDuration = TimeSpan.FromSeconds(10);
 			SMFPlayer.NextItem = SMFPlayer.StandInOutcome.Play;
 			ContentRating.RatingLimit = int.MaxValue;
@@ -205,8 +203,7 @@ namespace MIVEVEX.Xbox.Tests
 				Assert.Null(item.CustomMetadata);
 				Assert.Empty(Player().GlobalConfigMetadata);
 			});
-			Until(() => Player().PlayState == MediaPluginState.Playing);
-			Until(() => AppStart.Page is ProgramPivotView);
+			Until(() => AppStart.Page is ProgramPivotView && Vm<ProgramOverviewView, ProgramOverviewViewModel>().CurrentVisualStateName == "EndedState");
 		}
 
 		[Fact]

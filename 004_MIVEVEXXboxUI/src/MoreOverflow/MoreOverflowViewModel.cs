@@ -79,7 +79,7 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
         Title = PageTitle,
         Options = optionsForList(realData.List.Cast<CoreViewModel>().ToList()),
         NotificationCallback = choose
-      })));
+      })), true);
     }
 
     #region --- Data Properties ---
