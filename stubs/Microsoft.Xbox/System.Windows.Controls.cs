@@ -6,7 +6,7 @@
 // calls OnNavigatedFrom on the old page and OnNavigatedTo on the new one, sets Content, raises
 // Navigated, then Loaded down the new page's tree. The journal keeps the addresses for GoBack.
 // A new page's first button takes the focus, and A on a focused button runs its Command (given its
-// CommandParameter, else the press's InputModalityRoutedEventArgs). Only a
+// CommandParameter when one is set or bound, else the press's InputModalityRoutedEventArgs). Only a
 // Button is a focus stop (IsTabStop) unless a control sets it.
 // ContentControl instantiates its ContentTemplate for non-element Content (the template's root gets
 // the Content as DataContext); ItemsControl fills Items from ItemsSource (again on each collection
@@ -127,17 +127,21 @@ namespace System.Windows.Controls
 
 	public class Button : ContentControl
 	{
+		private object commandParameter;
+
+		private bool hasCommandParameter;
+
 		public Button()
 		{
 			this.IsTabStop = true;
 
-			// A on a focused button presses it; with no CommandParameter the command gets the press's
-			// input-modality arguments (the controller of player one).
+			// A on a focused button presses it; with no CommandParameter set or bound the command gets
+			// the press's input-modality arguments (the controller of player one).
 			this.GamePadButtonDown += (sender, e) =>
 			{
 				if (e.Button == GamePadButton.A && this.Command != null)
 				{
-					this.Command.Execute(this.CommandParameter ?? new InputModalityRoutedEventArgs(InputModality.Gamepad, new UserInformation(0, 0)));
+					this.Command.Execute(this.hasCommandParameter ? this.CommandParameter : new InputModalityRoutedEventArgs(InputModality.Gamepad, new UserInformation(0, 0)));
 					e.Handled = true;
 				}
 			};
@@ -145,7 +149,18 @@ namespace System.Windows.Controls
 
 		public ICommand Command { get; set; }
 
-		public object CommandParameter { get; set; }
+		public object CommandParameter
+		{
+			get
+			{
+				return this.commandParameter;
+			}
+			set
+			{
+				this.commandParameter = value;
+				this.hasCommandParameter = true;
+			}
+		}
 	}
 
 	[ContentProperty("Content")]
