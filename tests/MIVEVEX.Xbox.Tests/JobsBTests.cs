@@ -184,12 +184,12 @@ namespace MIVEVEX.Xbox.Tests
 			this.StartAtHome();
 			var search = this.OpenSearch();
 
-			Type(search, "halo");
+			Type("halo");
 			Assert.True(AppStart.WaitFor(() => search.CurrentVisualStateName == SearchViewModel.ItemsAvailableStateName && search.SearchItems != null));
 			Assert.Equal("Results for \"halo\"", search.Title);
 			Assert.Contains(search.SearchItems, i => Model(i).Id == "v-halo4-trailer");
 
-			Type(search, "-nothing-matches");
+			Type("-nothing-matches");
 			Assert.True(AppStart.WaitFor(() => search.CurrentVisualStateName == SearchViewModel.MissingItemsStateName));
 			Assert.Equal("halo-nothing-matches", search.SearchQuery);
 			Assert.Empty(search.SearchItems);
@@ -206,7 +206,8 @@ namespace MIVEVEX.Xbox.Tests
 			var queries = new[] { "q1", "q2", "q3", "q4", "q5", "q6", "gears", "q8" };
 			foreach (var query in queries)
 			{
-				Type(this.OpenSearch(), query);
+				this.OpenSearch();
+				Type(query);
 				Program.OnUi(() => AppStart.Page.RaiseGamePadButtonDown(GamePadButton.B));
 				Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
 			}
@@ -332,7 +333,7 @@ namespace MIVEVEX.Xbox.Tests
 		/// <summary>
 		/// The console's keyboard types the text into the page's keyboard.
 		/// </summary>
-		private static void Type(SearchViewModel search, string text)
+		private static void Type(string text)
 		{
 			Program.OnUi(() => VisualTreeQueryHelper.FindChildrenOfType<RuneKeyboard>(AppStart.Page).Single().RaiseTextInput(text));
 		}
