@@ -7,7 +7,8 @@
 // Navigated, then Loaded down the new page's tree. The journal keeps the addresses for GoBack.
 // A new page's first button takes the focus, and A on a focused button runs its Command (given its
 // CommandParameter when one is set or bound, else the press's InputModalityRoutedEventArgs). Only a
-// Button is a focus stop (IsTabStop) unless a control sets it.
+// Button or a TextBox is a focus stop (IsTabStop) unless a control sets it; a TextBox appends the text
+// typed on it to its Text.
 // ContentControl instantiates its ContentTemplate for non-element Content (the template's root gets
 // the Content as DataContext); ItemsControl fills Items from ItemsSource (again on each collection
 // change) and wraps each non-element item in the container GetContainerForItemOverride gives (a
@@ -527,9 +528,29 @@ namespace System.Windows.Controls
 		public string Text { get; set; }
 	}
 
+	/// <summary>
+	/// A focus stop whose Text takes what is typed on it while it holds the focus.
+	/// </summary>
 	public class TextBox : Control
 	{
-		public string Text { get; set; }
+		public static readonly DependencyProperty TextProperty =
+			DependencyProperty.Register("Text", typeof(string), typeof(TextBox), new PropertyMetadata(null));
+
+		public TextBox()
+		{
+			this.IsTabStop = true;
+			this.TextInput += (sender, e) =>
+			{
+				e.Handled = true;
+				this.Text += e.Text;
+			};
+		}
+
+		public string Text
+		{
+			get { return (string)this.GetValue(TextProperty); }
+			set { this.SetValue(TextProperty, value); }
+		}
 	}
 
 	public class ProgressBar : Control

@@ -9,6 +9,13 @@
 //   say <phrase>                                a voice command
 //   kinect on|off                               the Kinect sensor is connected (tracking player one)
 //                                              or not
+//   live off|on                                 Xbox LIVE can't be reached (a gamer who signs in gets
+//                                              no token: account association, job 5), or can again
+//   parental <highest rating> allow|deny|block  the console's family settings (parental control, job
+//                                              32): content rated higher needs the parent's
+//                                              confirmation, answered allow or deny; with block the
+//                                              signed-in gamers may not see it
+//   parental off                                no limit, and the gamers may see everything again
 // and prints what the screen would show: each page navigated to and, once settled, the state of its
 // view model and of the views inside it, the focus when it moved, and each of the console's guide
 // screens the app opened. It ends on end of input, "quit" or app exit.
@@ -30,6 +37,7 @@ namespace XboxHost
 
 	using Microsoft.Xbox.Controls;
 	using Microsoft.Xbox.Input;
+	using Microsoft.Xbox.Security.XAuth;
 	using Microsoft.Xna.Framework;
 	using Microsoft.Xna.Framework.GamerServices;
 
@@ -114,6 +122,23 @@ namespace XboxHost
 					Kinect.SetInputModality(Microsoft.Xbox.Input.InputModality.Gamepad, rest == "on" ? new UserInformation(1, 0) : null);
 					Kinect.SetDeviceStatus(rest == "on" ? KinectDeviceStatus.Connected : KinectDeviceStatus.NotConnected);
 				}
+				else if (word == "live")
+				{
+					XAuthService.IsUnavailable = rest == "off";
+				}
+				else if (word == "parental")
+				{
+					string[] settings = rest.Split(' ');
+					OnUi(() =>
+					{
+						ContentRating.RatingLimit = settings[0] == "off" ? int.MaxValue : int.Parse(settings[0], CultureInfo.InvariantCulture);
+						ContentRating.ConfirmationAnswer = settings[0] == "off" || settings[1] == "allow";
+						foreach (SignedInGamer gamer in Gamer.SignedInGamers)
+						{
+							gamer.Privileges.AllowUnsafeProgramming = settings[0] == "off" || settings[1] != "block";
+						}
+					});
+				}
 			}
 		}
 
@@ -124,6 +149,9 @@ namespace XboxHost
 		/// </summary>
 		private static void PrintGuide()
 		{
+			// The parental confirmation comes before playback, and so before the upsell.
+			for (; confirmations < ContentRating.ConfirmationsShown; confirmations++)
+				Console.WriteLine("guide: parental confirmation answered " + (ContentRating.ConfirmationAnswer ? "allow" : "deny"));
 			for (; signIns < SignedInGamer.SignInRequests.Count; signIns++)
 				Console.WriteLine("guide: sign-in");
 			for (; upSells < SignedInGamer.UpSellRequests.Count; upSells++)
@@ -137,8 +165,6 @@ namespace XboxHost
 				Console.WriteLine("guide: sharing consent for " + VideoSharing.Requests[sharing] + " answered " + (VideoSharing.ConsentAnswer ? "yes" : "no"));
 			for (; posts < SocialNetworkLinkPost.Posts.Count; posts++)
 				Console.WriteLine("guide: link post " + SocialNetworkLinkPost.Posts[posts].TitleUri + " by " + SocialNetworkLinkPost.Posts[posts].PostedBy.Gamertag);
-			for (; confirmations < ContentRating.ConfirmationsShown; confirmations++)
-				Console.WriteLine("guide: parental confirmation answered " + (ContentRating.ConfirmationAnswer ? "allow" : "deny"));
 			for (; controllerRequired < NuiGuide.ControllerRequiredShownCount; controllerRequired++)
 				Console.WriteLine("guide: Kinect controller required");
 			for (; troubleshooting < NuiGuide.TroubleshootingShownCount; troubleshooting++)
@@ -215,12 +241,13 @@ namespace XboxHost
 		}
 
 		/// <summary>
-		/// Waits until the screen stops changing (replies arrive on their own time), then prints it if it changed.
+		/// Waits until the screen stops changing for over a second (replies arrive on their own time, and the app
+		/// puts some steps off by a second), then prints it if it changed.
 		/// </summary>
 		private static string PrintWhenSettled(string last)
 		{
 			string screen = null;
-			for (int stable = 0, i = 0; stable < 4 && i < 50; i++)
+			for (int stable = 0, i = 0; stable < 12 && i < 60; i++)
 			{
 				Thread.Sleep(100);
 				Deployment.Current.Dispatcher.WaitUntilIdle(TimeSpan.FromSeconds(5));

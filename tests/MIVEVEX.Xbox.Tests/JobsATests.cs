@@ -5,6 +5,7 @@ namespace MIVEVEX.Xbox.Tests
 	using System.IO;
 	using System.Linq;
 	using System.Windows;
+	using System.Windows.Controls;
 	using System.Windows.Input;
 
 	using GalaSoft.MvvmLight.Messaging;
@@ -16,6 +17,7 @@ namespace MIVEVEX.Xbox.Tests
 
 	using MIVEVEX.Xbox.Common;
 	using MIVEVEX.Xbox.Common.Authentication;
+	using MIVEVEX.Xbox.Common.Helpers;
 	using MIVEVEX.Xbox.Common.InversionOfControl;
 	using MIVEVEX.Xbox.Common.Resources;
 	using MIVEVEX.Xbox.Models;
@@ -171,7 +173,7 @@ namespace MIVEVEX.Xbox.Tests
 				LiveSignIn();
 				Assert.True(AppStart.WaitFor(() => AppStart.Page is AssociateSucceededView));
 				Program.OnUi(() => Assert.Equal("Tester", IoC.Get<IAuthenticatedUserRepository>().AuthenticatedUser.GamerTag));
-				Program.OnUi(() => ((AssociateSucceededViewModel)AppStart.Page.ViewModel).ContinueCommand.Execute(null));
+				AppStart.PressButton(() => VisualTreeQueryHelper.FindChildrenOfType<Button>(AppStart.Page).First());
 				Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
 			}
 			finally
@@ -237,15 +239,16 @@ namespace MIVEVEX.Xbox.Tests
 			}
 		}
 
+		/// <summary>
+		/// Types a user name into the box the page focuses and a password into the next one, then presses "sign in".
+		/// </summary>
 		private static void LiveSignIn()
 		{
-			Program.OnUi(() =>
-			{
-				var viewModel = (AssociateUserViewModel)AppStart.Page.ViewModel;
-				viewModel.UserName = "tester@example.invalid";
-				viewModel.Password = "secret";
-				viewModel.LiveSignInCommand.Execute(null);
-			});
+			Assert.True(AppStart.WaitFor(() => FocusManager.GetFocusedElement() is TextBox));
+			Program.OnUi(() => Program.Target().RaiseTextInput("tester@example.invalid"));
+			AppStart.Press(GamePadButton.DPadDown);
+			Program.OnUi(() => Program.Target().RaiseTextInput("secret"));
+			AppStart.PressButton(() => VisualTreeQueryHelper.FindChildrenOfType<Button>(AppStart.Page).First(b => (string)b.Content == "sign in"));
 		}
 
 		/// <summary>
