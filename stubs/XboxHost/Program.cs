@@ -129,13 +129,14 @@ namespace XboxHost
 				else if (word == "parental")
 				{
 					string[] settings = rest.Split(' ');
+					bool off = settings[0] == "off";
 					OnUi(() =>
 					{
-						ContentRating.RatingLimit = settings[0] == "off" ? int.MaxValue : int.Parse(settings[0], CultureInfo.InvariantCulture);
-						ContentRating.ConfirmationAnswer = settings[0] == "off" || settings[1] == "allow";
+						ContentRating.RatingLimit = off ? int.MaxValue : int.Parse(settings[0], CultureInfo.InvariantCulture);
+						ContentRating.ConfirmationAnswer = off || settings[1] == "allow";
 						foreach (SignedInGamer gamer in Gamer.SignedInGamers)
 						{
-							gamer.Privileges.AllowUnsafeProgramming = settings[0] == "off" || settings[1] != "block";
+							gamer.Privileges.AllowUnsafeProgramming = off || settings[1] != "block";
 						}
 					});
 				}
