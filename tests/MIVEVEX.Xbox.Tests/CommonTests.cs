@@ -5,6 +5,7 @@ namespace MIVEVEX.Xbox.Tests
     using System.Threading;
     using MIVEVEX.Xbox.Common.Authentication;
     using MIVEVEX.Xbox.Common.Helpers;
+    using MIVEVEX.Xbox.Common.Merge;
     using MIVEVEX.Xbox.Common.Resources;
     using MIVEVEX.Xbox.Common.Serialization;
     using MIVEVEX.Xbox.Models;
@@ -109,6 +110,21 @@ namespace MIVEVEX.Xbox.Tests
             Assert.True(copy.NotifiedPresenceSharing);
             Assert.Null(serialization.Deserialize<UserModel>("{not json"));
             Assert.Null(serialization.Deserialize<UserModel>(string.Empty));
+        }
+
+        [Fact]
+        public void MergeKeepsTheOldListInstanceAndTakesANullListAsAValue()
+        {
+            var categories = new List<string> { "old" };
+            var old = new ProgramModel { Title = "Old", Categories = categories };
+            old.Merge(new ProgramModel { Title = "New", Categories = new List<string> { "new" } });
+            Assert.Same(categories, old.Categories);
+            Assert.Equal(new[] { "new" }, categories);
+
+            var empty = new ProgramModel { Title = "Old" };
+            empty.Merge(new ProgramModel { Title = "New", Categories = categories });
+            Assert.Equal("New", empty.Title);
+            Assert.Same(categories, empty.Categories);
         }
     }
 }

@@ -74,12 +74,11 @@ namespace MIVEVEX.Xbox.Common.Helpers
                 return (FrameworkElement)targetControl.FindName(nameOfControl);
             }
 
-            if (VisualTreeHelper.GetParent(elementToFindNameInItsParent) == null)
+            if (!(VisualTreeHelper.GetParent(elementToFindNameInItsParent) is FrameworkElement))
             {
                 return null;
             }
 
-            // A parent that is not a FrameworkElement becomes null here, and the next call throws.
             FrameworkElement parentElement = VisualTreeHelper.GetParent(elementToFindNameInItsParent) as FrameworkElement;
 
             if (parentElement.FindName(nameOfControl) != null)

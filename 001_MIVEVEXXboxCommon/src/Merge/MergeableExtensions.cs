@@ -27,6 +27,7 @@ namespace MIVEVEX.Xbox.Common.Merge
             // Gathers every item that should survive: old items that matched a new one, plus new
             // items that were added.
             List<object> updatedItems = new List<object>();
+            int insertIndex = 0;
             foreach (object newItem in newCollection)
             {
                 bool mergedItem = false;
@@ -75,10 +76,9 @@ namespace MIVEVEX.Xbox.Common.Merge
                 {
                     if (insertNewInstancesFirst)
                     {
-                        // With the default setting, unmatched items are inserted in turn at index
-                        // 0, so they end up in reverse order. For new items A, B it gives B, A,
-                        // old...
-                        oldCollection.Insert(0, newItem);
+                        // Unmatched items go before the old ones, in their own order: new items
+                        // A, B give A, B, old...
+                        oldCollection.Insert(insertIndex++, newItem);
                     }
                     else
                     {
@@ -123,17 +123,14 @@ namespace MIVEVEX.Xbox.Common.Merge
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Could not merge type {0} with type {1}", oldCopy.GetType().Name, newCopy.GetType().Name));
             }
 
-            foreach (PropertyInfo oldProperty in oldCopy.GetType().GetProperties().Where(p => p.GetSetMethod() != null && p.GetSetMethod() != null))
+            foreach (PropertyInfo oldProperty in oldCopy.GetType().GetProperties().Where(p => p.GetGetMethod() != null && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0))
             {
-                // This is only true when the property type is IList or a base of it, such as
-                // IEnumerable or object. A property typed List<T> gets its reference replaced and
-                // is not merged.
-                if (oldProperty.PropertyType.IsAssignableFrom(typeof(IList)))
+                // A list-typed property (IList, List<T>, ObservableCollection<T>...) is merged in
+                // place when both objects hold a list; otherwise its value is replaced.
+                if (typeof(IList).IsAssignableFrom(oldProperty.PropertyType) && oldProperty.GetValue(oldCopy, null) != null && oldProperty.GetValue(newCopy, null) != null)
                 {
                     var oldCollection = (IList)oldProperty.GetValue(oldCopy, null);
                     var newCollection = (IList)oldProperty.GetValue(newCopy, null);
-                    // Throws if either value is null. A non-list value held in an object-typed
-                    // property fails the cast.
                     oldCollection.Merge(newCollection);
                 }
                 else
