@@ -27,7 +27,7 @@ namespace MIVEVEX.Xbox.Services.ParentalControl
             {
                 LogCanAccessInvalidOperationException();
 
-                return true;
+                return false;
             }
             catch (ArgumentException)
             {
@@ -67,7 +67,7 @@ namespace MIVEVEX.Xbox.Services.ParentalControl
             catch (InvalidOperationException)
             {
                 LogCanAccessInvalidOperationException();
-                callback(true);
+                callback(false);
             }
             catch (ArgumentException)
             {
