@@ -7,8 +7,8 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
     public class XboxAuthTokenRequestMaker : IXboxAuthTokenRequestMaker
     {
         /// <summary>
-        /// Signals failure by calling the callback with null only when starting the request throws;
-        /// the Completed handler always builds a token from the result.
+        /// Signals failure by calling the callback with null, when starting the request throws or
+        /// the request completes without a token.
         /// </summary>
         public void GetTokenAsync(int playerIndex, Uri urn, Action<XboxAuthorizationToken> callback)
         {
@@ -16,7 +16,7 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
             var request = new XAuthTokenRequest();
             // The handler is attached before the request starts so a quick completion is not
             // missed.
-            request.Completed += (obj, args) => callback(new XboxAuthorizationToken { Xuid = (long)args.Token.UserId, SamlToken = args.Token.GetBytes() });
+            request.Completed += (obj, args) => callback(args.Token == null ? null : new XboxAuthorizationToken { Xuid = (long)args.Token.UserId, SamlToken = args.Token.GetBytes() });
             try
             {
                 request.GetTokenAsync(playerIndex, urn);
