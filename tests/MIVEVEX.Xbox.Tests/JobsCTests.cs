@@ -20,7 +20,10 @@ namespace MIVEVEX.Xbox.Tests
 
 	using MIVEVEX.Xbox.Common;
 	using MIVEVEX.Xbox.Common.Helpers;
+	using MIVEVEX.Xbox.Common.InversionOfControl;
+	using MIVEVEX.Xbox.Models;
 	using MIVEVEX.Xbox.Services.Messages;
+	using MIVEVEX.Xbox.Services.SocialNetwork;
 	using MIVEVEX.Xbox.UI;
 	using MIVEVEX.Xbox.UI.ErrorPrompt;
 	using MIVEVEX.Xbox.UI.GameDetails;
@@ -387,6 +390,11 @@ namespace MIVEVEX.Xbox.Tests
 			Host.OnUi(() => Vm<ProgramOverviewView, ProgramOverviewViewModel>().ShareCommand.Execute(new InputModalityRoutedEventArgs(InputModality.Gamepad, new UserInformation(0, 1))));
 			Until(() => MessageBox.Shown.Skip(boxes).Any(b => b.Title == "Sharing is off"));
 			Assert.Equal(posts + 1, SocialNetworkLinkPost.Posts.Count);
+
+			// A program with no description is posted without one.
+			Host.OnUi(() => IoC.Get<ISocialNetworkPostInvoker>().PostToFacebook(new ProgramModel { Title = "Untitled", Link = post.TitleUri, Thumbnail = post.PictureUri }, new InputModalityRoutedEventArgs(InputModality.Gamepad, new UserInformation(0, 0))));
+			Until(() => SocialNetworkLinkPost.Posts.Count == posts + 2);
+			Assert.Null(SocialNetworkLinkPost.Posts.Last().PictureDescription);
 		}
 
 		[Fact]

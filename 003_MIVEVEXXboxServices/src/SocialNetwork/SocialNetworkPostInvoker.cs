@@ -94,19 +94,18 @@ namespace MIVEVEX.Xbox.Services.SocialNetwork
                     pictureCaption = episodeModel.SeriesName;
                 }
 
-                // Trim expects non-null text, so a null title, caption or description makes this
-                // call throw.
+                // Trim passes a null title, caption or description on as null.
                 this.GetLinkAndPost(linkUri, Trim(title), Trim(pictureCaption), Trim(model.Description), model.Thumbnail, this.PostToFacebook);
             }
         }
 
         /// <summary>
         /// Cuts text to at most maxLength characters; a 300 character description keeps its first
-        /// 255.
+        /// 255. Null stays null.
         /// </summary>
         private static string Trim(string s, int maxLength = 255)
         {
-            if (s.Length <= maxLength)
+            if (s == null || s.Length <= maxLength)
             {
                 return s;
             }
