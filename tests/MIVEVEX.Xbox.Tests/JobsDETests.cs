@@ -4,7 +4,6 @@ namespace MIVEVEX.Xbox.Tests
 	using System.Collections.Generic;
 	using System.Diagnostics;
 	using System.Linq;
-	using System.Reflection;
 	using System.Windows;
 	using System.Windows.Input;
 
@@ -171,10 +170,9 @@ namespace MIVEVEX.Xbox.Tests
 		[Fact]
 		public void VoiceCommandsGoToSearchHomeAndBack()
 		{
-			// A console runs one app per process; the shared back command still holds the handlers
-			// of apps earlier tests started.
-			typeof(VuiCommand).GetField("Executed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(VuiCommands.GoBack, null);
 			StartHome();
+			// A reloaded frame sends its loaded message again; a spoken back still goes back once.
+			XboxHost.Program.OnUi(() => Messenger.Default.Send(new XboxApplicationFrameLoadedMessage()));
 
 			Assert.True(VuiBar.Current.Recognize("Search"));
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
@@ -183,6 +181,8 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.True(VuiBar.Current.Recognize("Search"));
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is SearchView));
 			Assert.True(VuiBar.Current.Recognize(VuiCommands.GoBack.SemanticValue));
+			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
+			Deployment.Current.Dispatcher.WaitUntilIdle(TimeSpan.FromSeconds(5));
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is HomeView));
 		}
 

@@ -59,6 +59,7 @@ namespace MIVEVEX.Xbox.Services.VuiApp
             VuiBar.Current.StopRecognition();
             Messenger.Default.Unregister<XboxApplicationFrameLoadedMessage>(this, OnXboxApplicationFrameLoaded);
             Messenger.Default.Unregister<NavigatedMessage>(this, OnNavigatedMessage);
+            VuiCommands.GoBack.Executed -= this.OnGoBackExecuted;
         }
 
         /// <summary>
@@ -129,16 +130,19 @@ namespace MIVEVEX.Xbox.Services.VuiApp
         }
 
         /// <summary>
-        /// Each call attaches one more Executed handler to the shared GoBack command, so a reloaded
-        /// frame sends one back message per attached handler.
+        /// The Executed handler is detached first, so a reloaded frame keeps one handler on the
+        /// shared GoBack command.
         /// </summary>
         private void InitializeGoBackCommand()
         {
             VuiCommands.GoBack.Persistence = VuiPersistence.Application;
-            VuiCommands.GoBack.Executed += (object obj, VuiCommandExecutedEventArgs arg) =>
-            {
-                IoC.Get<IMessenger>().Send<NavigateBackMessage>(new NavigateBackMessage());
-            };
+            VuiCommands.GoBack.Executed -= this.OnGoBackExecuted;
+            VuiCommands.GoBack.Executed += this.OnGoBackExecuted;
+        }
+
+        private void OnGoBackExecuted(object obj, VuiCommandExecutedEventArgs arg)
+        {
+            IoC.Get<IMessenger>().Send<NavigateBackMessage>(new NavigateBackMessage());
         }
         #endregion
 
