@@ -51,6 +51,16 @@ namespace MIVEVEX.Xbox.Tests
 			}
 		}
 
+		[Fact]
+		public void SocialLinkQueryKeepsTheWholeTitle()
+		{
+			AppStart.Join();
+			var links = IoC.Get<ISocialLinkProvider>();
+
+			Assert.Equal("http://www.bing.com/movies/search/overview?q=rock+%26+roll+%231", links.GetProgramUri(new ProgramModel { Title = "Rock & Roll #1" }).AbsoluteUri);
+			Assert.Equal("http://www.bing.com/search?q=C%2B%2B+LIVE", links.GetLiveProgramUri(new LiveProgramModel { Title = "C++ Live" }).AbsoluteUri);
+		}
+
 		/// <summary>
 		/// A deep link opens its page with the item it names, once the gamer is through sign-in; B on a
 		/// deep-linked video's page cancels the deep link and goes Home.
