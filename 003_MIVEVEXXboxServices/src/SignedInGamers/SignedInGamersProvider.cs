@@ -194,7 +194,6 @@ namespace MIVEVEX.Xbox.Services.SignedInGamers
         {
             // XNA GamerServices Event Handlers
             SignedInGamer.SignedIn += this.SignedInGamer_SignedIn;
-            // The handlers stay attached, since stopping the service does not remove them.
             SignedInGamer.SignedOut += this.SignedInGamer_SignedOut;
 
             if (this.AuthenticatedUserRepository == null)
@@ -208,6 +207,8 @@ namespace MIVEVEX.Xbox.Services.SignedInGamers
         /// </summary>
         public void StopService()
         {
+            SignedInGamer.SignedIn -= this.SignedInGamer_SignedIn;
+            SignedInGamer.SignedOut -= this.SignedInGamer_SignedOut;
         }
 
         #endregion
