@@ -239,6 +239,11 @@ namespace MIVEVEX.Xbox.Services.Navigation
             MessengerInstance.Unregister<ApplicationShutdownMessage>(this, OnApplicationShutdownMessage);
             MessengerInstance.Unregister<NavigateToErrorMessage>(this, OnNavigateToErrorMessage);
             MessengerInstance.Unregister<OpenMoreViewMessage>(this, OnOpenMoreViewMessage);
+            // Attached by the startup message, which a restarted service takes again.
+            if (RootVisual != null)
+            {
+                ((Frame)RootVisual).Navigated -= OnNavigated;
+            }
         }
 
         /// <summary>
