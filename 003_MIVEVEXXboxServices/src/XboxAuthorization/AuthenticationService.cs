@@ -168,6 +168,10 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
             Messenger.Default.Register<XboxLiveUserSignedInMessage>(this, OnGamerSignedIn);
             Messenger.Default.Register<UserInitializedMessage>(this, OnUserInitialized);
             Messenger.Default.Register<ApplicationStartupMessage>(this, OnApplicationStartupMessage);
+            if (userSettingsDataRepository != null)
+            {
+                userSettingsDataRepository.UserSettingsAvailable += UserSettingsDataRepository_UserSettingsAvailable;
+            }
         }
 
         public void OnUserInitialized(UserInitializedMessage msg)
@@ -298,6 +302,10 @@ namespace MIVEVEX.Xbox.Services.XboxAuthorization
             Messenger.Default.Unregister<XboxLiveUserSignedInMessage>(this, OnGamerSignedIn);
             Messenger.Default.Unregister<UserInitializedMessage>(this, OnUserInitialized);
             Messenger.Default.Unregister<ApplicationStartupMessage>(this, OnApplicationStartupMessage);
+            if (userSettingsDataRepository != null)
+            {
+                userSettingsDataRepository.UserSettingsAvailable -= UserSettingsDataRepository_UserSettingsAvailable;
+            }
         }
 
         void OnApplicationStartupMessage(ApplicationStartupMessage msg)
