@@ -31,6 +31,13 @@ namespace MIVEVEX.Xbox.Services.Legend
         {
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister<XboxApplicationFrameLoadedMessage>(this, XboxApplicationFrameLoadedMessageHandler);
             GalaSoft.MvvmLight.Messaging.Messenger.Default.Unregister<NavigatedMessage>(this, OnNavigatedMessage);
+            // The next frame-loaded message hooks them again (the button handler once the frame
+            // loads).
+            if (RootVisual != null)
+            {
+                RootVisual.Loaded -= OnLoaded;
+                RootVisual.GamePadButtonDown -= GamePadButtonDown;
+            }
         }
 
         private void XboxApplicationFrameLoadedMessageHandler(XboxApplicationFrameLoadedMessage message)
@@ -40,7 +47,8 @@ namespace MIVEVEX.Xbox.Services.Legend
                 return;
             }
             // The button handler is hooked on Loaded because the frame may not yet take input when
-            // this message arrives.
+            // this message arrives. Detached first, so a repeated message hooks it once.
+            RootVisual.Loaded -= OnLoaded;
             RootVisual.Loaded += OnLoaded;
 
             Legend.SetAButtonText(RootVisual, Localization.GetByLocalizationKey("LegendDefaultA"));
@@ -67,6 +75,7 @@ namespace MIVEVEX.Xbox.Services.Legend
             {
                 return;
             }
+            RootVisual.GamePadButtonDown -= GamePadButtonDown;
             RootVisual.GamePadButtonDown += GamePadButtonDown;
         }
 
