@@ -112,7 +112,7 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.True(AppStart.WaitFor(() => AppStart.Page is MostPopularView && ((MostPopularViewModel)AppStart.Page.ViewModel).ListData.Count > 0));
 			var popular = (MostPopularViewModel)Page().ViewModel;
 			Assert.Equal("Most popular", popular.PageTitle);
-			Assert.Equal("v-mass-guide,e-dd-1,e-hd-1", Ids(popular.ListData.Select(Model)));
+			Assert.Equal("v-halo4-trailer,e-hd-2,v-fable-preview,v-gears-guide,v-hls-clip,e-hd-3,v-halo4-review,v-mass-guide,e-dd-1,e-hd-1", Ids(popular.ListData.Select(Model)));
 		}
 
 		[Fact]

@@ -48,7 +48,7 @@ namespace MIVEVEX.Xbox.UI.MostPopular
         {
             // The parental control filter runs before the view models are built, so restricted
             // items never reach ListData or its count.
-            var filteredResults = ParentalControlService.FilterRestricted(result).Skip(7);
+            var filteredResults = ParentalControlService.FilterRestricted(result);
             BeginInvoke(() =>
                             {
                                 foreach (var model in filteredResults.Select(SharedItemViewModelHelper.GetContentItemViewModel))
