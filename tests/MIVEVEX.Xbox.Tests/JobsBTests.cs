@@ -12,6 +12,7 @@ namespace MIVEVEX.Xbox.Tests
 	using MIVEVEX.Xbox.Common.Helpers;
 	using MIVEVEX.Xbox.Controls.MasterPage;
 	using MIVEVEX.Xbox.Models;
+	using MIVEVEX.Xbox.Services;
 	using MIVEVEX.Xbox.Services.Messages;
 	using MIVEVEX.Xbox.Services.Navigation;
 	using MIVEVEX.Xbox.UI;
@@ -197,6 +198,17 @@ namespace MIVEVEX.Xbox.Tests
 			Program.OnUi(() => search.SearchQuery = string.Empty);
 			Assert.Null(search.SearchItems);
 			Assert.False(search.IsThrottleActive);
+
+			// The older query's answer comes after the newer one's and is dropped.
+			var held = new HeldSearch { Provider = search.SearchProvider };
+			Program.OnUi(() => search.SearchProvider = held);
+			Type("halo");
+			Assert.True(AppStart.WaitFor(() => held.Answers.Count == 1));
+			Type("-nothing-matches");
+			Assert.True(AppStart.WaitFor(() => held.Answers.Count == 2));
+			Program.OnUi(held.Answers[1]);
+			Program.OnUi(held.Answers[0]);
+			Assert.Empty(OnUi(() => search.SearchItems));
 		}
 
 		[Fact]
@@ -293,6 +305,21 @@ namespace MIVEVEX.Xbox.Tests
 		}
 
 		#region Helpers
+
+		/// <summary>
+		/// Searches through the app's provider, and keeps each answer until the test hands it on.
+		/// </summary>
+		private class HeldSearch : ISearchDataProvider
+		{
+			public ISearchDataProvider Provider;
+
+			public readonly List<System.Action> Answers = new List<System.Action>();
+
+			public void GetSearchResult(string query, System.Action<List<CoreModel>> callback)
+			{
+				this.Provider.GetSearchResult(query, result => { lock (this.Answers) { this.Answers.Add(() => callback(result)); } });
+			}
+		}
 
 		private const string StoredSettings = StartTests.Settled;
 

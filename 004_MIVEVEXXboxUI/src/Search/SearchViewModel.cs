@@ -140,15 +140,21 @@ namespace MIVEVEX.Xbox.UI.Search
       }
 
       CurrentVisualStateName = SearchInProgressStateName;
-      SearchProvider.GetSearchResult(SearchQuery, OnGetSearchResultCompleted);
+      var query = SearchQuery;
+      SearchProvider.GetSearchResult(query, result => OnGetSearchResultCompleted(query, result));
     }
 
-    public void OnGetSearchResultCompleted(List<CoreModel> result)
+    public void OnGetSearchResultCompleted(string query, List<CoreModel> result)
     {
       // The provider callback may arrive off the UI thread, so the results are applied through the
-      // dispatcher.
+      // dispatcher; the answer to a query since typed over or cleared is dropped.
       BeginInvoke(() =>
         {
+          if (query != SearchQuery)
+          {
+            return;
+          }
+
           // Only media content goes through the parental filter; other result types are dropped.
           var mediaContentList = result.OfType<MediaContentModel>();
           var filteredResult = ParentalControlService.FilterRestricted(mediaContentList).Cast<CoreModel>().ToList();
