@@ -5,6 +5,7 @@ namespace MIVEVEX.Xbox.Tests
 
 	using MIVEVEX.Xbox.Models;
 	using MIVEVEX.Xbox.UI;
+	using MIVEVEX.Xbox.UI.MoreOverflow;
 	using MIVEVEX.Xbox.UI.MoreOverflow.ViewModelListFilterAndSortActions;
 	using MIVEVEX.Xbox.UI.SharedItemViews;
 	using MIVEVEX.Xbox.UI.SharedItemViews.Episode;
@@ -79,6 +80,12 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.Equal("DD:A,HD:S,HD,DD", Shown(sorts.SortAction, "Newest", items));
 			Assert.Equal("DD,DD:A,HD,HD:S", Shown(sorts.SortAction, "A to Z", items));
 			Assert.Equal("HD:S,HD,DD:A,DD", Shown(sorts.SortAction, "Z to A", items));
+
+			// A list no action handles comes back as it came.
+			var programs = new List<CoreViewModel> { SharedItemViewModelHelper.GetContentItemViewModel(new ProgramModel { Title = "E3 Trailer" }) };
+			List<CoreViewModel> shown = null;
+			ViewModelListFilterAndSortHelper.FilterAndSortContent(null, null, programs, r => shown = r);
+			Assert.Same(programs, shown);
 		}
 
 		/// <summary>

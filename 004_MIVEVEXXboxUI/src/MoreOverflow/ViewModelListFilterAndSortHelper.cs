@@ -25,6 +25,10 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
             {
                 filterActions.FilterAction(filterActionName, models, filteredModels => ViewModelListFilterAndSortHelper.SortContent(sortActionName, filteredModels.ToList(), callback));
             }
+            else
+            {
+                callback(models);
+            }
         }
 
         public static void SortContent(string sortActionName, List<CoreViewModel> models, Action<List<CoreViewModel>> callback)
