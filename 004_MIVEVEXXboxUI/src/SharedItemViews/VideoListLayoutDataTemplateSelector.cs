@@ -28,8 +28,7 @@ namespace MIVEVEX.Xbox.UI.SharedItemViews
 
         protected override System.Type ExtraItemViewType
         {
-            // Returns a view model type, not a view type as the other three overrides do.
-            get { return typeof(ProgramItemViewModel); }
+            get { return typeof(ProgramListLayoutItemView); }
         }
     }
 }
