@@ -58,8 +58,25 @@ namespace MIVEVEX.Xbox.UI.ErrorPrompt
             }
         }
         
-        public string ErrorTitle { get; set; }
-        public string ErrorMessage { get; set; }
+        public string ErrorTitle
+        {
+            get { return errorTitle; }
+            set
+            {
+                errorTitle = value;
+                RaisePropertyChanged("ErrorTitle");
+            }
+        }
+
+        public string ErrorMessage
+        {
+            get { return errorMessage; }
+            set
+            {
+                errorMessage = value;
+                RaisePropertyChanged("ErrorMessage");
+            }
+        }
 
         public ICommand RetryCommand
         {
@@ -108,5 +125,8 @@ namespace MIVEVEX.Xbox.UI.ErrorPrompt
         /// This starts true, so a back press on a fresh prompt exits the app.
         /// </summary>
         private bool isExitAppOnBack = true;
+
+        private string errorTitle;
+        private string errorMessage;
     }
 }
