@@ -2,6 +2,7 @@ namespace MIVEVEX.Xbox.Data
 {
 	using System;
 	using System.Collections.Generic;
+	using System.Linq;
 
 	using MIVEVEX.Xbox.Common.Network;
 	using MIVEVEX.Xbox.Data.Helpers;
@@ -30,7 +31,7 @@ namespace MIVEVEX.Xbox.Data
 																				 // yields an empty list even when Data has items.
 																				 if (result.Count > 0 && result.Data != null)
 																				 {
-																					 foreach (Video video in result.Data)
+																					 foreach (Video video in result.Data.Where(v => v.Assets != null))
 																					 {
 																						 if (!video.IsEpisode())
 																						 {

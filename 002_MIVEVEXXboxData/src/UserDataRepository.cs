@@ -181,9 +181,9 @@ namespace MIVEVEX.Xbox.Data
                         var tempList = new List<MediaContentModel>();
                         // The callback always runs, with an empty list when the playlist has no
                         // videos.
-                        if (result.Videos != null)
+                        if (result.Videos != null && result.Videos.Data != null)
                         {
-                            foreach (var video in result.Videos.Data)
+                            foreach (var video in result.Videos.Data.Where(v => v.Assets != null))
                             {
                                 // NOTE: Not Robust; Just Checking If Episode
                                 if (video.IsEpisode())

@@ -45,10 +45,10 @@ namespace MIVEVEX.Xbox.Data
 		private void ParseLiveVideos(Playlist result, Action<List<MediaContentModel>> callback)
 		{
 			var list = new List<MediaContentModel>();
-			if (result.Videos != null)
+			if (result.Videos != null && result.Videos.Data != null)
 			{
-				// Videos.Data is not null-checked here, unlike in the playlist ParseVideos.
-				foreach (var video in result.Videos.Data)
+				// Videos without assets are skipped before mapping, as in ParseVideos.
+				foreach (var video in result.Videos.Data.Where(v => v.Assets != null))
 				{
 					var programModel = video.ConvertToProgram();
 					if (programModel.IsPlayable)
@@ -181,9 +181,9 @@ namespace MIVEVEX.Xbox.Data
 			NetworkWebRequestMaker.GetAndDeserializeTo<Playlist>(UriHelper.GetPlaylistUri(series.Id, 5),
 				(resultString, result) =>
 					{
-						if (result.Videos != null)
+						if (result.Videos != null && result.Videos.Data != null)
 						{
-							foreach (var video in result.Videos.Data)
+							foreach (var video in result.Videos.Data.Where(v => v.Assets != null))
 							{
 								var episode = video.ConvertToEpisode();
 								episode.SeriesName = series.Title;
@@ -219,9 +219,9 @@ namespace MIVEVEX.Xbox.Data
 					(resultString, result) =>
 						{
 							var list = new List<EpisodeModel>();
-							if (result.Videos != null)
+							if (result.Videos != null && result.Videos.Data != null)
 							{
-								foreach (var video in result.Videos.Data)
+								foreach (var video in result.Videos.Data.Where(v => v.Assets != null))
 								{
 									var episode = video.ConvertToEpisode();
 									if (episode.IsPlayable)
@@ -247,7 +247,7 @@ namespace MIVEVEX.Xbox.Data
 						var list = new List<EpisodeModel>();
 						if (result.Count > 0 && result.Data != null)
 						{
-							foreach (var video in result.Data)
+							foreach (var video in result.Data.Where(v => v.Assets != null))
 							{
 								var episode = video.ConvertToEpisode();
 								if (episode.IsPlayable)

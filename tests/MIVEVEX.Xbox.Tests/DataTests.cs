@@ -109,6 +109,29 @@ namespace MIVEVEX.Xbox.Tests
 		}
 
 		[Fact]
+		public void AVideoWithoutAssets_IsSkippedByLiveEpisodeAndPlaylistLists()
+		{
+			// "previews" holds "v-no-assets" between playable videos.
+			var onNow = Settings.OnNowPlaylistId;
+			var featured = Settings.FeaturedPlaylistId;
+			Settings.OnNowPlaylistId = Settings.FeaturedPlaylistId = Settings.PreviewsPlaylistId;
+			try
+			{
+				Assert.Equal("v-halo4-trailer,v-fable-preview,v-hls-clip", Ids(Wait<List<MediaContentModel>>(this.videos.GetLiveEvents)));
+				Assert.Equal("v-halo4-trailer,v-fable-preview,v-hls-clip", Ids(Wait<IEnumerable<MediaContentModel>>(IoC.Get<IBookmarkDataRepository>().GetBookmarkedContentForAllUsers)));
+			}
+			finally
+			{
+				Settings.OnNowPlaylistId = onNow;
+				Settings.FeaturedPlaylistId = featured;
+			}
+
+			var previews = new SeriesModel { Id = "previews", Title = "Previews" };
+			Assert.Equal("v-halo4-trailer,v-fable-preview,v-hls-clip", Ids(Wait<List<EpisodeModel>>(c => this.episodes.GetEpisodes(previews, 0, c))));
+			Assert.Equal("v-hls-clip", Wait<EpisodeModel>(c => this.episodes.GetMostRecentEpisode(previews, c, e => e.Id == "v-hls-clip")).Id);
+		}
+
+		[Fact]
 		public void RelatedVideos_AndSingleVideos()
 		{
 			Assert.Equal("v-halo4-review,v-hls-clip,e-hd-2", Ids(Wait<List<MediaContentModel>>(c => this.videos.GetRelatedVideos("v-halo4-trailer", c))));
