@@ -35,8 +35,7 @@ namespace MIVEVEX.Xbox.Data
                     {
                         var result = root != null ? root.GameWrapper : null;
                         var resultModel = new GameModel();
-                        // A null result means the callback is never invoked, so a caller must not
-                        // rely on always hearing back.
+                        // A null result passes the empty model on, as a mapping that throws does.
                         if (result != null)
                         {
                             // Any exception while mapping is swallowed and the partly filled model
@@ -75,11 +74,10 @@ namespace MIVEVEX.Xbox.Data
                             catch (Exception)
                             {
                             }
-
-                            // Runs on every non-null result, including one whose mapping threw
-                            // partway through.
-                            callback(resultModel);
                         }
+
+                        // Runs on every result, including one whose mapping threw partway through.
+                        callback(resultModel);
                     });
         }
     }
