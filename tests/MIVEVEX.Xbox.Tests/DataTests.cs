@@ -18,6 +18,7 @@ namespace MIVEVEX.Xbox.Tests
 	using MIVEVEX.Xbox.Common;
 	using MIVEVEX.Xbox.Common.InversionOfControl;
 	using MIVEVEX.Xbox.Common.Resources;
+	using MIVEVEX.Xbox.Data.Models;
 	using MIVEVEX.Xbox.Models;
 	using MIVEVEX.Xbox.Services;
 	using MIVEVEX.Xbox.Services.Messages;
@@ -141,6 +142,10 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.Equal("12345", trailer.LegacyId);
 			Assert.Equal("Halo Diaries", ((EpisodeModel)Wait<MediaContentModel>(c => this.videos.GetVideo("e-hd-2", c))).SeriesName);
 			Assert.Null(Wait<MediaContentModel>(c => this.videos.GetVideo("v-unplayable", c)));
+
+			// A video whose reply has no extra object is a program that is not live.
+			var noExtra = new Video { Metadata = new Metadata(), Assets = new List<Asset> { new Asset { Url = trailer.Video } } };
+			Assert.False(noExtra.ConvertToProgram().IsLive);
 		}
 
 		#endregion

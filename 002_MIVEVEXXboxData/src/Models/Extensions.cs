@@ -99,7 +99,7 @@ namespace MIVEVEX.Xbox.Data.Models
 			// also mark a guide.
 			programModel.IsGuide = !string.IsNullOrEmpty(video.Metadata.Classification) && video.Metadata.Classification.ToLower().Contains("guide");
 			programModel.IsGame = !string.IsNullOrEmpty(objectType) && objectType.Equals("games");
-			programModel.IsLive = video.Extra.Live;
+			programModel.IsLive = video.Extra != null && video.Extra.Live;
 			// Settings.ProgramMediaAssetId is a format string that takes the video id as its only
 			// argument.
 			programModel.MediaAssetId = String.Format(CultureInfo.InvariantCulture, Settings.ProgramMediaAssetId, video.Id);
