@@ -15,9 +15,11 @@ namespace MIVEVEX.Xbox.Tests
 	using Microsoft.Xna.Framework.GamerServices;
 	using Microsoft.Xna.Framework.Storage;
 
+	using MIVEVEX.Data.Models;
 	using MIVEVEX.Xbox.Common;
 	using MIVEVEX.Xbox.Common.InversionOfControl;
 	using MIVEVEX.Xbox.Common.Resources;
+	using MIVEVEX.Xbox.Common.Serialization;
 	using MIVEVEX.Xbox.Data.Models;
 	using MIVEVEX.Xbox.Models;
 	using MIVEVEX.Xbox.Services;
@@ -201,6 +203,12 @@ namespace MIVEVEX.Xbox.Tests
 
 			// The widest of three box arts.
 			Assert.Equal(this.origin + "/img/box-23456-large.jpg", Wait<GameModel>(c => IoC.Get<IReviewDataProvider>().GetReview("23456", c)).Thumbnail.AbsoluteUri);
+
+			// Company and genre wrappers holding null leave their lists empty and the rest readable.
+			var record = IoC.Get<ISerialization>().Deserialize<GamesRootModel>(
+				"{\"games\":{\"game\":{\"developers\":{\"developer\":null},\"genres\":{\"genre\":null},\"publishers\":{\"publisher\":null},\"@name\":\"Halo 4\"}}}").GameWrapper.Game;
+			Assert.Equal("Halo 4", record.Name);
+			Assert.Null(record.Publisher);
 		}
 
 		#endregion

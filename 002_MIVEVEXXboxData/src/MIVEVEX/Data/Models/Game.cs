@@ -391,10 +391,6 @@ namespace MIVEVEX.Data.Models
                 // array
                 retVal = serializer.Deserialize<List<GameCompany>>(reader);
             }
-            else
-            {
-                reader.Read();
-            }
 
             // read off the end
             reader.Read();
@@ -443,10 +439,6 @@ namespace MIVEVEX.Data.Models
             {
                 // array
                 retVal = serializer.Deserialize<List<Genre>>(reader);
-            }
-            else
-            {
-                reader.Read();
             }
 
             // read off the end
