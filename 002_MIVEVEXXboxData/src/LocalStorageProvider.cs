@@ -162,7 +162,9 @@ namespace MIVEVEX.Xbox.Data
                     state.Retries++;
                     if (state.Retries < MaxRetries)
                     {
+                        // The retry answers the reader in this attempt's place.
                         this.Read(state);
+                        return;
                     }
                 }
             }

@@ -245,6 +245,22 @@ namespace MIVEVEX.Xbox.Tests
 		}
 
 		[Fact]
+		public void AFailingRead_AnswersOnceAfterItsRetries()
+		{
+			StorageDevice.RootFolder = Path.Combine(Path.GetTempPath(), "mivevex-data-tests-" + Guid.NewGuid().ToString("N"));
+			var file = Path.Combine(StorageDevice.RootFolder, "MIVEVEXDataContainer", "Busy.dat");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, "{}");
+			var answers = 0;
+			using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None))
+			{
+				IoC.Get<ILocalStorageProvider>().Read("Busy.dat", d => Interlocked.Increment(ref answers));
+				Assert.True(SpinWait.SpinUntil(() => answers > 0, 10000));
+				Assert.False(SpinWait.SpinUntil(() => answers > 1, 1000));
+			}
+		}
+
+		[Fact]
 		public void ARequestToAnUnreachableAddress_GoesToTheErrorPage()
 		{
 			var errorPage = new TaskCompletionSource<NavigateToErrorMessage>();
