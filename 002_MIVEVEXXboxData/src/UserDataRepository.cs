@@ -66,8 +66,6 @@ namespace MIVEVEX.Xbox.Data
             // startup is still handled; duplicates are ignored by AddUserToUsersCollection.
             Messenger.Default.Register<XboxLiveUserSignedInMessage>(this, OnXboxLiveUserSignedIn);
             Messenger.Default.Register<XboxLiveUserSignedOutMessage>(this, OnXboxLiveUserSignedOut);
-            // StopService does not unregister this message, so authentication messages still reach
-            // this instance after it stops.
             Messenger.Default.Register<UserAuthenticatedMessage>(this, OnUserAuthenticated);
 
             var signedInGamers = this.SignedInGamersProvider.SignedInGamers;
@@ -84,6 +82,7 @@ namespace MIVEVEX.Xbox.Data
         {
             Messenger.Default.Unregister<XboxLiveUserSignedInMessage>(this, OnXboxLiveUserSignedIn);
             Messenger.Default.Unregister<XboxLiveUserSignedOutMessage>(this, OnXboxLiveUserSignedOut);
+            Messenger.Default.Unregister<UserAuthenticatedMessage>(this, OnUserAuthenticated);
         }
 
         private void OnXboxLiveUserSignedIn(XboxLiveUserSignedInMessage obj)

@@ -206,8 +206,7 @@ namespace MIVEVEX.Xbox.Data
 		/// </summary>
 		public void GetEpisodes(SeriesModel series, int maxEpisodesToReturn, Action<List<EpisodeModel>> callback)
 		{
-			// Zero or negative means no limit, though maxEpisodesToReturn is not applied to either
-			// request.
+			// Zero or negative means no limit; the limit applies to the episodes returned.
 			if (maxEpisodesToReturn <= 0)
 			{
 				maxEpisodesToReturn = 999999;
@@ -235,7 +234,7 @@ namespace MIVEVEX.Xbox.Data
 								}
 							}
 
-							callback.Invoke(list);
+							callback.Invoke(list.Take(maxEpisodesToReturn).ToList());
 						});
 			}
 			else
@@ -258,7 +257,7 @@ namespace MIVEVEX.Xbox.Data
 							}
 						}
 
-						callback.Invoke(list);
+						callback.Invoke(list.Take(maxEpisodesToReturn).ToList());
 					}, getBaseUri: false);
 			}
 		}

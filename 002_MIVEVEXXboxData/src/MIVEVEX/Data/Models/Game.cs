@@ -277,7 +277,7 @@ namespace MIVEVEX.Data.Models
         {
             get
             {
-                if (!Unit.Equals("GBP"))
+                if (!"GBP".Equals(Unit))
                 {
                     return "$";
                 }
