@@ -66,8 +66,6 @@ namespace MIVEVEX.Xbox.Data
             // startup is still handled; duplicates are ignored by AddUserToUsersCollection.
             Messenger.Default.Register<XboxLiveUserSignedInMessage>(this, OnXboxLiveUserSignedIn);
             Messenger.Default.Register<XboxLiveUserSignedOutMessage>(this, OnXboxLiveUserSignedOut);
-            // StopService does not unregister this message, so authentication messages still reach
-            // this instance after it stops.
             Messenger.Default.Register<UserAuthenticatedMessage>(this, OnUserAuthenticated);
 
             var signedInGamers = this.SignedInGamersProvider.SignedInGamers;
@@ -84,6 +82,7 @@ namespace MIVEVEX.Xbox.Data
         {
             Messenger.Default.Unregister<XboxLiveUserSignedInMessage>(this, OnXboxLiveUserSignedIn);
             Messenger.Default.Unregister<XboxLiveUserSignedOutMessage>(this, OnXboxLiveUserSignedOut);
+            Messenger.Default.Unregister<UserAuthenticatedMessage>(this, OnUserAuthenticated);
         }
 
         private void OnXboxLiveUserSignedIn(XboxLiveUserSignedInMessage obj)
@@ -181,9 +180,9 @@ namespace MIVEVEX.Xbox.Data
                         var tempList = new List<MediaContentModel>();
                         // The callback always runs, with an empty list when the playlist has no
                         // videos.
-                        if (result.Videos != null)
+                        if (result.Videos != null && result.Videos.Data != null)
                         {
-                            foreach (var video in result.Videos.Data)
+                            foreach (var video in result.Videos.Data.Where(v => v.Assets != null))
                             {
                                 // NOTE: Not Robust; Just Checking If Episode
                                 if (video.IsEpisode())

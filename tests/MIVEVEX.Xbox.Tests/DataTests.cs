@@ -15,9 +15,12 @@ namespace MIVEVEX.Xbox.Tests
 	using Microsoft.Xna.Framework.GamerServices;
 	using Microsoft.Xna.Framework.Storage;
 
+	using MIVEVEX.Data.Models;
 	using MIVEVEX.Xbox.Common;
 	using MIVEVEX.Xbox.Common.InversionOfControl;
 	using MIVEVEX.Xbox.Common.Resources;
+	using MIVEVEX.Xbox.Common.Serialization;
+	using MIVEVEX.Xbox.Data.Models;
 	using MIVEVEX.Xbox.Models;
 	using MIVEVEX.Xbox.Services;
 	using MIVEVEX.Xbox.Services.Messages;
@@ -109,6 +112,29 @@ namespace MIVEVEX.Xbox.Tests
 		}
 
 		[Fact]
+		public void AVideoWithoutAssets_IsSkippedByLiveEpisodeAndPlaylistLists()
+		{
+			// "previews" holds "v-no-assets" between playable videos.
+			var onNow = Settings.OnNowPlaylistId;
+			var featured = Settings.FeaturedPlaylistId;
+			Settings.OnNowPlaylistId = Settings.FeaturedPlaylistId = Settings.PreviewsPlaylistId;
+			try
+			{
+				Assert.Equal("v-halo4-trailer,v-fable-preview,v-hls-clip", Ids(Wait<List<MediaContentModel>>(this.videos.GetLiveEvents)));
+				Assert.Equal("v-halo4-trailer,v-fable-preview,v-hls-clip", Ids(Wait<IEnumerable<MediaContentModel>>(IoC.Get<IBookmarkDataRepository>().GetBookmarkedContentForAllUsers)));
+			}
+			finally
+			{
+				Settings.OnNowPlaylistId = onNow;
+				Settings.FeaturedPlaylistId = featured;
+			}
+
+			var previews = new SeriesModel { Id = "previews", Title = "Previews" };
+			Assert.Equal("v-halo4-trailer,v-fable-preview,v-hls-clip", Ids(Wait<List<EpisodeModel>>(c => this.episodes.GetEpisodes(previews, 0, c))));
+			Assert.Equal("v-hls-clip", Wait<EpisodeModel>(c => this.episodes.GetMostRecentEpisode(previews, c, e => e.Id == "v-hls-clip")).Id);
+		}
+
+		[Fact]
 		public void RelatedVideos_AndSingleVideos()
 		{
 			Assert.Equal("v-halo4-review,v-hls-clip,e-hd-2", Ids(Wait<List<MediaContentModel>>(c => this.videos.GetRelatedVideos("v-halo4-trailer", c))));
@@ -118,6 +144,10 @@ namespace MIVEVEX.Xbox.Tests
 			Assert.Equal("12345", trailer.LegacyId);
 			Assert.Equal("Halo Diaries", ((EpisodeModel)Wait<MediaContentModel>(c => this.videos.GetVideo("e-hd-2", c))).SeriesName);
 			Assert.Null(Wait<MediaContentModel>(c => this.videos.GetVideo("v-unplayable", c)));
+
+			// A video whose reply has no extra object is a program that is not live.
+			var noExtra = new Video { Metadata = new Metadata(), Assets = new List<Asset> { new Asset { Url = trailer.Video } } };
+			Assert.False(noExtra.ConvertToProgram().IsLive);
 		}
 
 		#endregion
@@ -173,6 +203,12 @@ namespace MIVEVEX.Xbox.Tests
 
 			// The widest of three box arts.
 			Assert.Equal(this.origin + "/img/box-23456-large.jpg", Wait<GameModel>(c => IoC.Get<IReviewDataProvider>().GetReview("23456", c)).Thumbnail.AbsoluteUri);
+
+			// Company and genre wrappers holding null leave their lists empty and the rest readable.
+			var record = IoC.Get<ISerialization>().Deserialize<GamesRootModel>(
+				"{\"games\":{\"game\":{\"developers\":{\"developer\":null},\"genres\":{\"genre\":null},\"publishers\":{\"publisher\":null},\"@name\":\"Halo 4\"}}}").GameWrapper.Game;
+			Assert.Equal("Halo 4", record.Name);
+			Assert.Null(record.Publisher);
 		}
 
 		#endregion
@@ -205,6 +241,22 @@ namespace MIVEVEX.Xbox.Tests
 			finally
 			{
 				SignedInGamer.SignOut(gamer);
+			}
+		}
+
+		[Fact]
+		public void AFailingRead_AnswersOnceAfterItsRetries()
+		{
+			StorageDevice.RootFolder = Path.Combine(Path.GetTempPath(), "mivevex-data-tests-" + Guid.NewGuid().ToString("N"));
+			var file = Path.Combine(StorageDevice.RootFolder, "MIVEVEXDataContainer", "Busy.dat");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllText(file, "{}");
+			var answers = 0;
+			using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None))
+			{
+				IoC.Get<ILocalStorageProvider>().Read("Busy.dat", d => Interlocked.Increment(ref answers));
+				Assert.True(SpinWait.SpinUntil(() => answers > 0, 10000));
+				Assert.False(SpinWait.SpinUntil(() => answers > 1, 1000));
 			}
 		}
 

@@ -277,7 +277,7 @@ namespace MIVEVEX.Data.Models
         {
             get
             {
-                if (!Unit.Equals("GBP"))
+                if (!"GBP".Equals(Unit))
                 {
                     return "$";
                 }
@@ -391,10 +391,6 @@ namespace MIVEVEX.Data.Models
                 // array
                 retVal = serializer.Deserialize<List<GameCompany>>(reader);
             }
-            else
-            {
-                reader.Read();
-            }
 
             // read off the end
             reader.Read();
@@ -443,10 +439,6 @@ namespace MIVEVEX.Data.Models
             {
                 // array
                 retVal = serializer.Deserialize<List<Genre>>(reader);
-            }
-            else
-            {
-                reader.Read();
             }
 
             // read off the end
