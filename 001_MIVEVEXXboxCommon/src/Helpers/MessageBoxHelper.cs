@@ -21,7 +21,7 @@ namespace MIVEVEX.Xbox.Common.Helpers
         public MessageBoxHelper()
         {
             this.ButtonStrings = new List<string>();
-            this.Icon = this.Icon = MessageBoxIcon.None;
+            this.Icon = MessageBoxIcon.None;
         }
 
         /// <summary>
