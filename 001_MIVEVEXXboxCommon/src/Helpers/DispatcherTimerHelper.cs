@@ -8,13 +8,13 @@ namespace MIVEVEX.Xbox.Common.Helpers
         /// <summary>
         /// Starts a one-time <see cref="DispatcherTimer"/> that invokes the action given after the given interval
         /// </summary>
-        /// <param name="fromSeconds">the interval to wait until invoking the action</param>
+        /// <param name="interval">the interval to wait until invoking the action</param>
         /// <param name="action">the action to invoke</param>
         /// <returns>Return a reference to the DipatcherTimer</returns>
-        public static DispatcherTimer On(TimeSpan fromSeconds, Action action)
+        public static DispatcherTimer On(TimeSpan interval, Action action)
         {
             // The action runs before Stop, so if it throws, the timer keeps firing.
-            DispatcherTimer dispatcherTimer = new DispatcherTimer { Interval = fromSeconds };
+            DispatcherTimer dispatcherTimer = new DispatcherTimer { Interval = interval };
 
             dispatcherTimer.Tick += (s, args) =>
                                     {
@@ -30,12 +30,12 @@ namespace MIVEVEX.Xbox.Common.Helpers
         /// <summary>
         /// Starts a one-time <see cref="DispatcherTimer"/> that invokes the action given after the given interval with the given action arguments
         /// </summary>
-        /// <param name="fromSeconds">the interval to wait until invoking the action</param>
+        /// <param name="interval">the interval to wait until invoking the action</param>
         /// <param name="action">the action to invoke</param>
         /// <param name="actionArgs">the arguments to give the action to invoke</param>
-        public static void On(TimeSpan fromSeconds, Delegate action, object[] actionArgs)
+        public static void On(TimeSpan interval, Delegate action, object[] actionArgs)
         {
-            DispatcherTimer dispatcherTimer = new DispatcherTimer { Interval = fromSeconds };
+            DispatcherTimer dispatcherTimer = new DispatcherTimer { Interval = interval };
 
             dispatcherTimer.Tick += (s, args) =>
                                     {
@@ -51,12 +51,12 @@ namespace MIVEVEX.Xbox.Common.Helpers
         /// <summary>
         /// Starts a repeating <see cref="DispatcherTimer"/> that invokes the action given after the given interval
         /// </summary>
-        /// <param name="fromSeconds">the interval to wait until invoking the action</param>
+        /// <param name="interval">the interval to wait until invoking the action</param>
         /// <param name="action">the action to invoke</param>
         /// <returns>The <see cref="DispatcherTimer"/> that was created</returns>
-        public static DispatcherTimer RepeatEvery(TimeSpan fromSeconds, Action action)
+        public static DispatcherTimer RepeatEvery(TimeSpan interval, Action action)
         {
-            DispatcherTimer dispatcherTimer = new DispatcherTimer { Interval = fromSeconds };
+            DispatcherTimer dispatcherTimer = new DispatcherTimer { Interval = interval };
 
             dispatcherTimer.Tick += (s, args) =>
             {
@@ -71,13 +71,13 @@ namespace MIVEVEX.Xbox.Common.Helpers
         /// <summary>
         /// Starts a repeating <see cref="DispatcherTimer"/> that invokes the action given after the given interval with the given action arguments
         /// </summary>
-        /// <param name="fromSeconds">the interval to wait until invoking the action</param>
+        /// <param name="interval">the interval to wait until invoking the action</param>
         /// <param name="action">the action to invoke</param>
         /// <param name="actionArgs">the arguments to give the action to invoke</param>
         /// <returns>The <see cref="DispatcherTimer"/> that was created</returns>
-        public static DispatcherTimer RepeatEvery(TimeSpan fromSeconds, Delegate action, object[] actionArgs)
+        public static DispatcherTimer RepeatEvery(TimeSpan interval, Delegate action, object[] actionArgs)
         {
-            DispatcherTimer dispatcherTimer = new DispatcherTimer { Interval = fromSeconds };
+            DispatcherTimer dispatcherTimer = new DispatcherTimer { Interval = interval };
 
             dispatcherTimer.Tick += (s, args) =>
                                     {
