@@ -18,8 +18,8 @@ namespace MIVEVEX.Xbox.Common.Helpers
         /// <returns>the child control</returns>
         public static T FindFirstChild<T>(this DependencyObject control) where T : DependencyObject
         {
-            int childNumber = VisualTreeHelper.GetChildrenCount(control);
-            for (int i = 0; i < childNumber; i++)
+            int childCount = VisualTreeHelper.GetChildrenCount(control);
+            for (int i = 0; i < childCount; i++)
             {
                 DependencyObject child = VisualTreeHelper.GetChild(control, i);
                 if (child is T typedChild)
@@ -28,7 +28,7 @@ namespace MIVEVEX.Xbox.Common.Helpers
                 }
             }
 
-            for (int i = 0; i < childNumber; i++)
+            for (int i = 0; i < childCount; i++)
             {
                 DependencyObject child = VisualTreeHelper.GetChild(control, i);
                 T childResult = FindFirstChild<T>(child);
@@ -96,28 +96,28 @@ namespace MIVEVEX.Xbox.Common.Helpers
         /// <summary>
         /// The starting object itself counts as a match. Returns null at the root.
         /// </summary>
-        public static T FindParentOfType<T>(DependencyObject objectInParentTreeToSearchFor) where T : DependencyObject
+        public static T FindParentOfType<T>(DependencyObject element) where T : DependencyObject
         {
-            if (objectInParentTreeToSearchFor is T parentObject)
+            if (element is T parentObject)
             {
                 return parentObject;
             }
 
-            DependencyObject parentWithoutType = VisualTreeHelper.GetParent(objectInParentTreeToSearchFor);
-            if (parentWithoutType == null)
+            DependencyObject parent = VisualTreeHelper.GetParent(element);
+            if (parent == null)
             {
                 return default(T);
             }
 
-            return FindParentOfType<T>(parentWithoutType);
+            return FindParentOfType<T>(parent);
         }
 
         #endregion
 
-        public static IEnumerable<T> FindChildrenOfType<T>(DependencyObject objectInParentTreeToStartFrom) where T : DependencyObject
+        public static IEnumerable<T> FindChildrenOfType<T>(DependencyObject parent) where T : DependencyObject
         {
             var children = new List<T>();
-            FindChildrenOfTypeImpl(objectInParentTreeToStartFrom, children);
+            FindChildrenOfTypeImpl(parent, children);
             return children;
         }
 
