@@ -46,14 +46,7 @@ namespace MIVEVEX.Xbox.Common.Helpers
         /// </summary>
         public static Control FindName(this FrameworkElement elementToFindFrom, string controlName)
         {
-            Control resultControl = elementToFindFrom.FindName(controlName) as Control;
-
-            if (resultControl == null)
-            {
-                return null;
-            }
-
-            return resultControl;
+            return elementToFindFrom.FindName(controlName) as Control;
         }
 
         /// <summary>
