@@ -69,10 +69,10 @@ namespace MIVEVEX.Xbox.Common.Authentication
                 // back to the other choices.
                 if (EngagedUserIndex != InvalidPlayerIndex)
                 {
-                    IAuthenticatedUser engagedUser = this.GetAuthenticatedUserByGamerTag(gamerTag);
-                    if (engagedUser != null)
+                    IAuthenticatedUser removedUser = this.GetAuthenticatedUserByGamerTag(gamerTag);
+                    if (removedUser != null)
                     {
-                        if (engagedUser.PlayerIndex == EngagedUserIndex)
+                        if (removedUser.PlayerIndex == EngagedUserIndex)
                         {
                             EngagedUserIndex = InvalidPlayerIndex;
                         }
