@@ -123,22 +123,22 @@ namespace MIVEVEX.Xbox.Common.Merge
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Could not merge type {0} with type {1}", oldCopy.GetType().Name, newCopy.GetType().Name));
             }
 
-            foreach (PropertyInfo oldProperty in oldCopy.GetType().GetProperties().Where(p => p.GetGetMethod() != null && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0))
+            foreach (PropertyInfo property in oldCopy.GetType().GetProperties().Where(p => p.GetGetMethod() != null && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0))
             {
                 // A list-typed property (IList, List<T>, ObservableCollection<T>...) is merged in
                 // place when both objects hold a list; otherwise its value is replaced.
-                if (typeof(IList).IsAssignableFrom(oldProperty.PropertyType) && oldProperty.GetValue(oldCopy, null) != null && oldProperty.GetValue(newCopy, null) != null)
+                if (typeof(IList).IsAssignableFrom(property.PropertyType) && property.GetValue(oldCopy, null) != null && property.GetValue(newCopy, null) != null)
                 {
-                    var oldCollection = (IList)oldProperty.GetValue(oldCopy, null);
-                    var newCollection = (IList)oldProperty.GetValue(newCopy, null);
+                    var oldCollection = (IList)property.GetValue(oldCopy, null);
+                    var newCollection = (IList)property.GetValue(newCopy, null);
                     oldCollection.Merge(newCollection);
                 }
                 else
                 {
-                    var newValue = oldProperty.GetValue(newCopy, null);
+                    var newValue = property.GetValue(newCopy, null);
                     // Replaces the reference, so the old and new objects then share nested
                     // objects.
-                    oldProperty.SetValue(oldCopy, newValue, null);
+                    property.SetValue(oldCopy, newValue, null);
                 }
             }
         }
