@@ -42,7 +42,7 @@ namespace MIVEVEX.Xbox.Data.Helpers
                     return null;
                 }
 
-                return new Uri(thumbnails[index].StyleUrl.Replace("{size}", imageSize.ToString().ToLower()));
+                return new Uri(thumbnails[index].StyleUrl.Replace(Constants.Size, imageSize.ToString().ToLower()));
             }
 
             return null;

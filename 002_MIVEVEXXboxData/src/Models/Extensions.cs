@@ -69,14 +69,14 @@ namespace MIVEVEX.Xbox.Data.Models
 			{
 				if (video.Tags != null && video.Tags.Count > 0)
 				{
-					var platforms = video.Tags.Where(t => !string.IsNullOrEmpty(t.TagType) && t.TagType.Equals("platform")).Select(t => t.DisplayName).ToList();
-					objectName = video.Tags.Where(t => !string.IsNullOrEmpty(t.TagType) && t.TagType.Equals("objectName")).Select(t => t.DisplayName).FirstOrDefault();
+					var platforms = video.Tags.Where(t => !string.IsNullOrEmpty(t.TagType) && t.TagType.Equals(Constants.Platform)).Select(t => t.DisplayName).ToList();
+					objectName = video.Tags.Where(t => !string.IsNullOrEmpty(t.TagType) && t.TagType.Equals(Constants.ObjectName)).Select(t => t.DisplayName).FirstOrDefault();
 				}
 			}
 
 			// Games are told apart by the "objectType" tag, which is read whether or not relations
 			// were found.
-			var objectType = video.Tags != null ? video.Tags.Where(t => !string.IsNullOrEmpty(t.TagType) && t.TagType.Equals("objectType")).Select(t => t.DisplayName).FirstOrDefault() : null;
+			var objectType = video.Tags != null ? video.Tags.Where(t => !string.IsNullOrEmpty(t.TagType) && t.TagType.Equals(Constants.ObjectType)).Select(t => t.DisplayName).FirstOrDefault() : null;
 			
 			var programModel = new ProgramModel();
 			programModel.Description = video.Metadata.Description;
