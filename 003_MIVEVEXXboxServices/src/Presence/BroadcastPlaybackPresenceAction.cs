@@ -82,7 +82,7 @@ namespace MIVEVEX.Xbox.Services.Presence
                                                             // A gamer who declines gets the same status format,
                                                             // with a private wording in place of the video
                                                             // title.
-                                                            var default_be_cool_with
+                                                            var privatePresenceStatus
                                                                 = string.Format(CultureInfo.CurrentCulture,
                                                                                 presenceStatusString,
                                                                                 privateSuffix);
@@ -92,7 +92,7 @@ namespace MIVEVEX.Xbox.Services.Presence
                                                             userState.GamerPresenceStatusSet.Add(userState.CurrentGamerIndex,
                                                                                                  isEnabled
                                                                                                      ? myPresenceStatus
-                                                                                                     : default_be_cool_with);
+                                                                                                     : privatePresenceStatus);
 
                                                             // Only gamers who chose to share and have never been
                                                             // told about sharing go on the notification list.
@@ -134,15 +134,15 @@ namespace MIVEVEX.Xbox.Services.Presence
                         }
                     }
 
-                    var gamertags = string.Format(CultureInfo.InvariantCulture, Localization.GetByLocalizationKey("PresenceSharingNotificationMessage"), sb);
+                    var notificationMessage = string.Format(CultureInfo.InvariantCulture, Localization.GetByLocalizationKey("PresenceSharingNotificationMessage"), sb);
                     // The message is cut to 255 characters, which may drop the end of the gamertag
                     // list.
-                    if(gamertags.Length > 255)
+                    if(notificationMessage.Length > 255)
                     {
-                        gamertags = gamertags.Substring(0, 255);
+                        notificationMessage = notificationMessage.Substring(0, 255);
                     }
 
-                    BroadcastPresenceDialogProvider.NotifyRichPresenceSharing(Localization.GetByLocalizationKey("PresenceSharingNotificationTitle"), gamertags, userStateInput.GamersThatShouldSeeSharingNotifications, result =>
+                    BroadcastPresenceDialogProvider.NotifyRichPresenceSharing(Localization.GetByLocalizationKey("PresenceSharingNotificationTitle"), notificationMessage, userStateInput.GamersThatShouldSeeSharingNotifications, result =>
                     {
                         foreach(var gamer in userStateInput.GamersThatShouldSeeSharingNotifications)
                         {
