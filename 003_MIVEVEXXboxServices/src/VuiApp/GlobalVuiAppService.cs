@@ -91,13 +91,13 @@ namespace MIVEVEX.Xbox.Services.VuiApp
         {
             // The localized phrase is both the recognized text and the semantic value, so it must
             // be unique among the loaded phrases.
-            string goToVideosCommand = Localization.GetByLocalizationKey("GoToSearchCommand");
+            string goToSearchCommand = Localization.GetByLocalizationKey("GoToSearchCommand");
             // Add the command phrase to the grammar
-            grammar.AddPhrase(goToVideosCommand, goToVideosCommand);
+            grammar.AddPhrase(goToSearchCommand, goToSearchCommand);
 
             VuiCommand cmd = new VuiCommand();
-            cmd.SemanticValue = goToVideosCommand;
-            cmd.DisplayText = goToVideosCommand;
+            cmd.SemanticValue = goToSearchCommand;
+            cmd.DisplayText = goToSearchCommand;
             cmd.Persistence = VuiPersistence.Application;
             cmd.TargetCommand = new RelayCommand(() =>
             {
