@@ -182,8 +182,8 @@ namespace MIVEVEX.Xbox.Services.Navigation
         /// <summary>
         /// This is the message handler for ApplicationShutdownMessage.
         /// </summary>
-        /// <param name="navigateHomeMessage">Message</param>
-        void OnApplicationShutdownMessage(ApplicationShutdownMessage navigateHomeMessage)
+        /// <param name="msg">Message</param>
+        void OnApplicationShutdownMessage(ApplicationShutdownMessage msg)
         {
             PerformApplicationShutdown();
         }
