@@ -80,7 +80,7 @@ namespace MIVEVEX.Xbox.Services.ParentalControl
             {
                 return ContentRating.Unrated;
             }
-            return programModel.ParentalRating != -1 ? new ContentRating((int)AdaptContentRatingType(programModel.ContentRatingType), programModel.ParentalRatingSystem, programModel.ParentalRating) : ContentRating.Unrated;
+            return programModel.ParentalRating != -1 ? new ContentRating(AdaptContentRatingType(programModel.ContentRatingType), programModel.ParentalRatingSystem, programModel.ParentalRating) : ContentRating.Unrated;
         }
 
         /// <summary>
