@@ -1,22 +1,16 @@
-using System;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Controls.Primitives;
-using GalaSoft.MvvmLight.Command;
-using MIVEVEX.Xbox.Common;
-
+using Microsoft.Xbox.Input;
 namespace MIVEVEX.Xbox.UI.OptionSelector
 {
-    /// <summary>
-    /// Options offered to the user with a title; the callback receives the chosen option string.
-    /// </summary>
-    public class OptionSelectorData
+    public partial class OptionSelectorView : CoreView
     {
-        #region Public Properties
-        public System.Collections.Generic.IList<string> Options { get; set; }
-        public string Title { get; set; }
-        public System.Action<string> NotificationCallback { get; set; }
-        #endregion
+        /// <summary>
+        /// Builds the option grid and attaches a GridFocusHelper to OptionGrid once it exists.
+        /// </summary>
+        public OptionSelectorView()
+        {
+            InitializeComponent();
+            new GridFocusHelper(OptionGrid);
+        }
     }
 }
