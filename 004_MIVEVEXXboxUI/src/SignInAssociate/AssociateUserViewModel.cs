@@ -18,11 +18,7 @@ namespace MIVEVEX.Xbox.UI.SignInAssociate
     /// </summary>
     public class AssociateUserViewModel : CoreViewModel, IRefAppNavigationItem
     {
-        /// <summary>
-        /// The constant's value is "LoggingInState"; views must use that string, not the constant's
-        /// spelling.
-        /// </summary>
-        public const string LogginginState = "LoggingInState";
+        public const string LoggingInState = "LoggingInState";
         public const string InvalidLoginState = "InvalidLoginState";
 
         #region Consturctor
@@ -124,7 +120,7 @@ namespace MIVEVEX.Xbox.UI.SignInAssociate
         /// </summary>
         private void LiveSignIn()
         {
-           CurrentVisualStateName = LogginginState;
+           CurrentVisualStateName = LoggingInState;
          
            // Null and empty fields both fail here without calling the service.
            if (String.IsNullOrEmpty(UserName) || String.IsNullOrEmpty(Password))
