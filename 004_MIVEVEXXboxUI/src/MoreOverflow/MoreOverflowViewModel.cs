@@ -15,7 +15,7 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
   public class MoreOverflowViewModel : CoreViewModel
   {
     private List<CoreViewModel> listData;
-    private Services.Messages.MorePageData realData;
+    private Services.Messages.MorePageData morePageData;
     private string pageSubtitle;
     private string pageTitle;
     private string filterActionName;
@@ -25,9 +25,9 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
     {
       // Data must hold a MorePageData; any other type makes this cast throw instead of yielding
       // null.
-      realData = (Services.Messages.MorePageData)Data;
+      morePageData = (Services.Messages.MorePageData)Data;
 
-      PageTitle = realData.MoreOverflowTitle;
+      PageTitle = morePageData.MoreOverflowTitle;
 
       PopulateListData();
 
@@ -37,15 +37,15 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
     private void PopulateListData()
     {
       // Every entry in the list must already be a CoreViewModel, or Cast throws when ToList runs.
-      var dataTemp = realData.List.Cast<CoreViewModel>().ToList();
-      ListData = dataTemp;
+      var viewModels = morePageData.List.Cast<CoreViewModel>().ToList();
+      ListData = viewModels;
 
       // A list the actions handle is shown through the chosen filter and sort, at first the first
       // of each; any other list stays as it came.
       ViewModelListFilterAndSortHelper.FilterAndSortContent(
-        filterActionName ?? ViewModelListFilterAndSortHelper.FilterActionNamesForList(dataTemp).FirstOrDefault(),
-        sortActionName ?? ViewModelListFilterAndSortHelper.SortActionNamesForList(dataTemp).FirstOrDefault(),
-        dataTemp,
+        filterActionName ?? ViewModelListFilterAndSortHelper.FilterActionNamesForList(viewModels).FirstOrDefault(),
+        sortActionName ?? ViewModelListFilterAndSortHelper.SortActionNamesForList(viewModels).FirstOrDefault(),
+        viewModels,
         result => ListData = result);
     }
 
@@ -77,7 +77,7 @@ namespace MIVEVEX.Xbox.UI.MoreOverflow
       return new RelayCommand(() => MessengerInstance.Send(new NavigateToMessage(Pages.OptionSelectorPage, new OptionSelectorData
       {
         Title = PageTitle,
-        Options = optionsForList(realData.List.Cast<CoreViewModel>().ToList()),
+        Options = optionsForList(morePageData.List.Cast<CoreViewModel>().ToList()),
         NotificationCallback = choose
       })), true);
     }

@@ -14,7 +14,7 @@ namespace MIVEVEX.Xbox.UI.OptionSelector
     /// </summary>
     public class OptionSelectorViewModel : CoreViewModel
     {
-        private OptionSelectorData option = null;
+        private OptionSelectorData optionSelectorData = null;
         private IList<string> itemsSource = null;
 
         /// <summary>
@@ -39,14 +39,14 @@ namespace MIVEVEX.Xbox.UI.OptionSelector
         public override void OnDataSet()
         {
             base.OnDataSet();
-            // Data that is not OptionSelectorData leaves option null; the title and items keep
+            // Data that is not OptionSelectorData leaves the field null; the title and items keep
             // their previous values.
-            option = Data as OptionSelectorData;
+            optionSelectorData = Data as OptionSelectorData;
 
-            if (option != null)
+            if (optionSelectorData != null)
             {
-                this.OptionTitle = option.Title;
-                itemsSource = option.Options;
+                this.OptionTitle = optionSelectorData.Title;
+                itemsSource = optionSelectorData.Options;
             }
 
             UpdateItemsSourceBindings();
@@ -130,9 +130,9 @@ namespace MIVEVEX.Xbox.UI.OptionSelector
                 {
                     // The callback is optional; the page always goes back whether or not it is
                     // set.
-                    if ((option != null) && (option.NotificationCallback != null))
+                    if ((optionSelectorData != null) && (optionSelectorData.NotificationCallback != null))
                     {
-                        option.NotificationCallback.Invoke(selectedOptionText);
+                        optionSelectorData.NotificationCallback.Invoke(selectedOptionText);
                     }
 
                     MessengerInstance.Send(new NavigateBackMessage());
