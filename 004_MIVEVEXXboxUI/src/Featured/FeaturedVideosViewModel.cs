@@ -49,20 +49,20 @@ namespace MIVEVEX.Xbox.UI.Featured
         protected void GetVideosCompleted(IEnumerable<MediaContentModel> result)
         {
             // Copied into a list so items can be appended without touching the caller's sequence.
-            var temp = result.ToList();
-            var count = temp.Count();
-            if (count > 0 && temp.Count() < 7)
+            var featuredVideos = result.ToList();
+            var count = featuredVideos.Count();
+            if (count > 0 && featuredVideos.Count() < 7)
             {
                 for (int i = count; i <= 10; i++)
                 {
-                    temp.Add(temp[0]);
+                    featuredVideos.Add(featuredVideos[0]);
                 }
             }
             // Bound properties change on the UI thread, and the parental control filter runs there
             // too.
             BeginInvoke(() =>
             {
-                Videos = ParentalControlService.FilterRestricted(temp);
+                Videos = ParentalControlService.FilterRestricted(featuredVideos);
 
                 var items = Videos.Select(SharedItemViewModelHelper.GetContentItemViewModel).ToList();
 

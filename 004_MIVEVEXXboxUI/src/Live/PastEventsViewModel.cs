@@ -41,21 +41,21 @@ namespace MIVEVEX.Xbox.UI.Live
 
             // Every item is cast to ProgramModel; items without a Video are skipped because they
             // could not be played.
-            var temp = mediaContents.Where(m=> (m as ProgramModel).Video != null).Select(SharedItemViewModelHelper.GetContentItemViewModel).ToList();
-            foreach (var vm in temp)
+            var items = mediaContents.Where(m=> (m as ProgramModel).Video != null).Select(SharedItemViewModelHelper.GetContentItemViewModel).ToList();
+            foreach (var item in items)
             {
                 // The helper is expected to return ProgramItemViewModel here; the flags below rely
                 // on that cast.
-                var vmd = vm as ProgramItemViewModel;
-                vmd.IsDirectPlaybackEnabled = true;
-                vmd.ReleaseDateVisibility = Visibility.Visible;
+                var programItem = item as ProgramItemViewModel;
+                programItem.IsDirectPlaybackEnabled = true;
+                programItem.ReleaseDateVisibility = Visibility.Visible;
             }
 
             // Bound properties are set inside BeginInvoke so the change notifications fire on the
             // UI thread.
             BeginInvoke(new System.Action(() =>
             {
-                ItemViewModels = temp;
+                ItemViewModels = items;
                 OverflowTitle = Localization.GetByLocalizationKey("OverflowTitleLivePast");
 
                 // The visual state changes only after the items are assigned, so the view never

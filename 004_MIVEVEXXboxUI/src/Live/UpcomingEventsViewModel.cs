@@ -34,10 +34,10 @@ namespace MIVEVEX.Xbox.UI.Live
             // slots.
             var filteredResults = ParentalControlService.FilterRestricted(result);
             // get a collection of the item view models from our retrieved program model array
-            var temp = filteredResults.Select(SharedItemViewModelHelper.GetContentItemViewModel).Take(8).ToList();
+            var items = filteredResults.Select(SharedItemViewModelHelper.GetContentItemViewModel).Take(8).ToList();
             // Every item here must be a ProgramItemViewModel. The flags are set before
             // BeginInvoke, so the view binds items that are already configured.
-            foreach (var item in temp)
+            foreach (var item in items)
             {
                 // need to cast to child class in order to set direct play
                 var programItem = item as MIVEVEX.Xbox.UI.SharedItemViews.Program.ProgramItemViewModel;
@@ -49,7 +49,7 @@ namespace MIVEVEX.Xbox.UI.Live
             {
                 // The list is replaced whole, so this one property change refreshes the view. The
                 // items-available state is set even when the list is empty.
-                ItemViewModels = temp;
+                ItemViewModels = items;
 
                 OverflowTitle = Localization.GetByLocalizationKey("OverflowTitleLiveUpcoming");
 

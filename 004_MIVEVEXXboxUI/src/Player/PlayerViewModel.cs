@@ -167,7 +167,7 @@ namespace MIVEVEX.Xbox.UI.Player
             Program = (ProgramModel)Data;
                                                         //Moved to code because video binding was not updating  
             var playlist = PlaylistItems;
-            var pli = new PlaylistItem
+            var playlistItem = new PlaylistItem
                           {
                               MediaSource = Program.Video,
                               MediaAssetId = Program.MediaAssetId
@@ -176,19 +176,19 @@ namespace MIVEVEX.Xbox.UI.Player
             // resumes from saved progress and carries ad metadata.
             if (Program.Video.AbsoluteUri.EndsWith("m3u8", StringComparison.OrdinalIgnoreCase))
             {
-                pli.DeliveryMethod = DeliveryMethods.AdaptiveStreaming;
-                pli.MediaType = "application/x-mpegURL";
-                pli.StartPosition = null;
+                playlistItem.DeliveryMethod = DeliveryMethods.AdaptiveStreaming;
+                playlistItem.MediaType = "application/x-mpegURL";
+                playlistItem.StartPosition = null;
             }
             else
             {
-                pli.DeliveryMethod = DeliveryMethods.ProgressiveDownload;
+                playlistItem.DeliveryMethod = DeliveryMethods.ProgressiveDownload;
                 // A zero saved position maps to null so playback starts from the beginning.
-                pli.StartPosition = Progress != TimeSpan.Zero ? Progress : (TimeSpan?)null;
-                pli.CustomMetadata = AdvertisingData;
+                playlistItem.StartPosition = Progress != TimeSpan.Zero ? Progress : (TimeSpan?)null;
+                playlistItem.CustomMetadata = AdvertisingData;
             }
     
-            playlist.Add(pli);
+            playlist.Add(playlistItem);
 
             PlaylistItems = playlist;
 

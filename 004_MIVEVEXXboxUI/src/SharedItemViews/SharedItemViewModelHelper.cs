@@ -17,12 +17,12 @@ namespace MIVEVEX.Xbox.UI.SharedItemViews
         {
             // Episode is checked first, so the episode mapping takes precedence if an EpisodeModel
             // is also one of the other model types.
-            var episodeItem = content as EpisodeModel;
-            if (episodeItem != null)
+            var episode = content as EpisodeModel;
+            if (episode != null)
             {
                 var episodeItemViewModel = IoC.Get<EpisodeItemViewModel>();
-                episodeItemViewModel.FormattedReleaseDate = episodeItem.ReleaseDate.ToFormattedReleaseDate();
-                episodeItemViewModel.EpisodeModel = episodeItem;
+                episodeItemViewModel.FormattedReleaseDate = episode.ReleaseDate.ToFormattedReleaseDate();
+                episodeItemViewModel.EpisodeModel = episode;
 
                 return episodeItemViewModel;
             }

@@ -36,12 +36,12 @@ namespace MIVEVEX.Xbox.UI.VodSettings
 				return new RelayCommand(() =>
 					{
 						// The tuner is shown for the user currently engaged with the sensor.
-						int senseiTrackingId = EngagedUserInformation.TrackingId;
+						int trackingId = EngagedUserInformation.TrackingId;
 
 						// The handler is added on each run and removes itself when the call
 						// completes, so one handler is active per run.
 						Microsoft.Xna.Framework.GamerServices.NuiGuide.ShowControllerRequiredCompleted += new EventHandler<Microsoft.Xna.Framework.GamerServices.NuiControllerRequiredCompletedEventArgs>(NuiGuideShowControllerRequiredCompleted);
-						Microsoft.Xna.Framework.GamerServices.NuiGuide.ShowControllerRequiredAsync(senseiTrackingId, null);
+						Microsoft.Xna.Framework.GamerServices.NuiGuide.ShowControllerRequiredAsync(trackingId, null);
 					}, CanExecuteStartNuiTuner);
 			}
 		}
