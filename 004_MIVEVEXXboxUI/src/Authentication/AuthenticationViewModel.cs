@@ -71,8 +71,7 @@ namespace MIVEVEX.Xbox.UI.Authentication
         var url = string.Format(CultureInfo.InvariantCulture, Settings.FullAvatarUrlTemplate, SignedInGamersProvider.ApplicationOwnerUser.Gamertag);
 
         // Throws if the formatted string is not an absolute URI.
-        var avatarUri = new Uri(url);
-        return avatarUri;
+        return new Uri(url);
       }
     }
 
