@@ -3,7 +3,7 @@ using System.Windows;
 namespace MIVEVEX.Xbox.UI
 {
     /// <summary>
-    /// Fades elements in. Nothing is drawn, so the fade completes at once and leaves the element fully opaque.
+    /// Fades elements in: the fade completes at once and leaves the element fully opaque.
     /// </summary>
     public static class OpacityAnimator
     {
