@@ -31,8 +31,8 @@ namespace MIVEVEX.Xbox.UI.Authentication
       // The busy state is shown as soon as the page gets its data and is cleared on the next
       // navigation.
       IsAuthenticating = true;
-      // Registered with the token true; the handler removes itself after the first navigation so
-      // it fires only once.
+      // Registered for derived messages too; the handler removes itself after the first navigation
+      // so it fires only once.
       MessengerInstance.Register<NavigatingMessage>(this, true, OnNavigating);
       base.OnDataSet();
     }
